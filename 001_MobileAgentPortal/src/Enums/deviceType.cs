@@ -1,0 +1,12 @@
+namespace MobileAgentPortal.Enums
+{
+    /// <summary>
+    /// No explicit values, so IOS is zero and acts as the default.
+    /// </summary>
+    public enum deviceType
+    {
+        IOS,
+        Droid,
+        Windows
+    }
+}
