@@ -1,10 +1,7 @@
 using Newtonsoft.Json.Linq;
-using static MobileAgentPortal.RestAPI;
 using System;
 using System.Linq;
-using MobileAgentPortal.SqliteModel;
 using System.Collections.Generic;
-using static MobileAgentPortal.ServerConnections;
 using SQLite;
 
 namespace MobileAgentPortal

@@ -1,5 +1,4 @@
 using SQLite;
-using RestSharp.Portable;
 using System;
 using System.Collections.Generic;
 using System.IO;

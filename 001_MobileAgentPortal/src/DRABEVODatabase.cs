@@ -10,9 +10,6 @@ using PCLCrypto;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
-using FubarCoder.RestSharp.Portable.HttpClient;
-using FubarCoder.RestSharp.Portable.Authenticators;
-using FubarCoder.RestSharp.Portable;
 
 namespace MobileAgentPortal
 {
@@ -27,6 +24,16 @@ namespace MobileAgentPortal
 
 	    const int PREMIUM_SEGMENT_ID = 1;
 	    const int SUBSTITUTION_SEGMENT_ID = 49;
+
+        /// <summary>
+        /// Action indicators of a PCOMP_GWCMPAUX row that the products page acts on.
+        /// </summary>
+        public enum PCOMP_Action
+        {
+            RPR,
+            RPS,
+            NHB
+        }
 
         static string _AgentCode;
 

@@ -90,6 +90,7 @@ namespace MobileAgentPortal
     public class PCOMP_GWCMPAUX
     {
         public string PRODUCT_ID { get; set; }
+        public string ACTION_IND { get; set; }
         public string AVAILABLE_WEB { get; set; }
         public string BAND { get; set; }
         public string SEX_CODE { get; set; }

@@ -10,9 +10,9 @@ namespace MobileAgentPortal
         /// <summary>
         /// Generic type T needs a parameterless constructor so result rows can be built as T.
         /// </summary>
-        object Execute<T>(String SQL, object[] parameters) where T : new();
+        List<T> Execute<T>(String SQL, params object[] parameters) where T : new();
 
-        object Execute<T>(String SQL) where T : new();
+        List<T> Execute<T>(String SQL) where T : new();
 
         void DropTable<T>();
 

@@ -4,10 +4,8 @@ using System.Linq;
 using System.Net.Http;
 using SQLite;
 using Newtonsoft.Json;
-using RestSharp.Portable;
 using Newtonsoft.Json.Linq;
 using System.Text;
-using Shim;
 
 namespace MobileAgentPortal
 {

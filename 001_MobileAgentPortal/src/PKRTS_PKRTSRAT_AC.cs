@@ -1,8 +1,6 @@
 using System;
 using SQLite;
 using PCLCrypto;
-using RestSharp.Portable;
-using RestSharp.Portable.HttpClient;
 using Newtonsoft.Json;
 
 //------------------------------------------------------------------------------

@@ -1,7 +1,5 @@
 using SQLite;
 using PCLCrypto;
-using RestSharp.Portable;
-using RestSharp.Portable.HttpClient;
 using Newtonsoft.Json;
 
 //------------------------------------------------------------------------------

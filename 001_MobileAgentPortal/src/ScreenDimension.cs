@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using RestSharp.Portable;
 using System.Xml.Serialization;
-using Shim;
 
 
 namespace MobileAgentPortal

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Text;
 using Newtonsoft.Json.Linq;
 using SQLite;
-using DRABEVOShared;
 
 namespace MobileAgentPortal
 {

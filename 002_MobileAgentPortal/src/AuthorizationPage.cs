@@ -8,7 +8,6 @@ namespace MobileAgentPortal
     using System.Text.RegularExpressions;
     using Newtonsoft.Json;
     using Newtonsoft.Json.Linq;
-    using Rg.Plugins.Popup.Extensions;
     using Xamarin.Forms;
 
     /// <summary>

@@ -73,7 +73,7 @@ namespace MobileAgentPortal
                 if (item.control_type.StartsWith("calendar") && item.control_type.Contains($"("))
                 {
                     item.control_type = Validator
-                    .GetClientSideTransformationForDate(item.control_type, DRABEVOApp.PolicyXML[0].PolicyControl.IssuedDate);
+                    .GetClientSideTransformationForDate(item.control_type, DRABEVOApp.PolicyXML[0].PolicyControl.IssuedDate, false);
                 }
                 // Must run before count is incremented, because it is given this item's position
                 // in the list.

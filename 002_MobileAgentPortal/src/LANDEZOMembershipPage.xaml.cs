@@ -2,7 +2,6 @@ using Plugin.Messaging;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using ZXing.Net.Mobile.Forms;
 using Plugin.LatestVersion;
 using Newtonsoft.Json.Linq;
 

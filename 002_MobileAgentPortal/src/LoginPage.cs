@@ -6,8 +6,6 @@ using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using System.Net.Http;
-using ZXing.Mobile;
-using ZXing.Net.Mobile.Forms;
 using System.Threading.Tasks;
 using Plugin.LatestVersion;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using MobileAgentPortal;
 using Xamarin.Forms;
-using DRABEVOShared;
 
 namespace MobileAgentPortal
 {

@@ -1100,7 +1100,7 @@ namespace MobileAgentPortal
         /// </summary>
         private static void ProcessSuccessfulPolicy(savedPolicies sp, string policyNumbers, DRABEVODatabase dbSavedData, object showLastPage, ILoginStoreService loginService)
         {
-            sp.data = TelraNo.Crypto.Decrypt(sp.data, DRABEVOApp.LoginKey);
+            sp.data = Crypto.Decrypt(sp.data, DRABEVOApp.LoginKey);
             sp.Status = "Submitted";
             dbSavedData.SavePolicies_Query_Mobile(sp, DRABEVOApp.LoginKey, true);
             showLastPage = true;
@@ -1117,7 +1117,7 @@ namespace MobileAgentPortal
         }
         private static void ProcessSuccessfulPolicy(savedPolicies sp, string policyNumbers, string keyvalue, string agentcode, DRABEVODatabase dbSavedData, object showLastPage)
         {
-            sp.data = TelraNo.Crypto.Decrypt(sp.data, dbSavedData.GetKey(keyvalue));
+            sp.data = Crypto.Decrypt(sp.data, dbSavedData.GetKey(keyvalue));
             sp.Status = "Submitted";           
             sp.agentcode = agentcode;
             dbSavedData.SavePolicies_Query(sp,keyvalue, true,"Incomplete");

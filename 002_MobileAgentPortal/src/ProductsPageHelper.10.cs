@@ -439,16 +439,16 @@ namespace MobileAgentPortal
                                             switch (set_value?.Split(':')[1].Substring(1, 1))
                                             {
                                                 case "1":
-                                                    ben.ExtKey1 = set_value?.Split(':')[1].Substring(set_value?.Split(':')[1].Length - 2);
+                                                    ben.ExtKey1 = set_value?.Split(':')[1].Substring(set_value.Split(':')[1].Length - 2);
                                                     break;
                                                 case "2":
-                                                    ben.ExtKey2 = set_value?.Split(':')[1].Substring(set_value?.Split(':')[1].Length - 2);
+                                                    ben.ExtKey2 = set_value?.Split(':')[1].Substring(set_value.Split(':')[1].Length - 2);
                                                     break;
                                                 case "3":
-                                                    ben.ExtKey3 = set_value?.Split(':')[1].Substring(set_value?.Split(':')[1].Length - 2);
+                                                    ben.ExtKey3 = set_value?.Split(':')[1].Substring(set_value.Split(':')[1].Length - 2);
                                                     break;
                                                 case "4":
-                                                    ben.ExtKey4 = set_value?.Split(':')[1].Substring(set_value?.Split(':')[1].Length - 2);
+                                                    ben.ExtKey4 = set_value?.Split(':')[1].Substring(set_value.Split(':')[1].Length - 2);
                                                     break;
                                             }
                                         }

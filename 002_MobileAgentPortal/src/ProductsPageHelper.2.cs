@@ -1,5 +1,4 @@
 using System;
-using MobileAgentPortal.Helpers;
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using System.Resources;

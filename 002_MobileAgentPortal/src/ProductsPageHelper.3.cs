@@ -484,7 +484,7 @@ namespace MobileAgentPortal
             {
                 // Any error is logged and swallowed, so the caller gets no signal and the policy
                 // may hold a partly applied benefit.
-                TelraNo.DRABEVOApp.LogMessage("ProductsPage.AddBenefitToPolicyXML()", ex);
+                DRABEVOApp.LogMessage("ProductsPage.AddBenefitToPolicyXML()", ex);
             }
         }
 

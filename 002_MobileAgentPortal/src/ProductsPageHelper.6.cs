@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DRABEVOMobileShared;
 using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using TelraNo.ScreenConfigurationEntities;
-using TelraNo.AppValuesTables;
 
 namespace MobileAgentPortal
 {

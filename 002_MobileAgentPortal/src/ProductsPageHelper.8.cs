@@ -605,7 +605,7 @@ namespace MobileAgentPortal
 			foreach (var product in selectedProducts)
 			{
 				var dbPolicy = PolicyXMLHelper.GetPolicyByProduct(product.product_code, policyXML);
-				SetELRATIAHeightAndSmoker(json,dbPolicy,product.product_code, dbData, policyXML);
+				SetCHSHeightAndSmoker(json,dbPolicy,product.product_code, dbData, policyXML);
 			}
 
 		}

@@ -10,7 +10,7 @@ namespace MobileAgentPortal
     {
         public static void SaveMultipleNameInfo(
             string data,
-            DRABEVOSavedDataLibrary.DRABEVODatabase dbSavedData,
+            DRABEVODatabase dbSavedData,
             PortalOutputPolicy policyXML)
         {
             try
@@ -30,7 +30,7 @@ namespace MobileAgentPortal
                 // A suffix containing "$" is skipped, so the name list is left exactly as it was.
                 if (!formattedString.Contains("$"))
                 {
-                    List<drabevo.PortalOutputPolicyNameInfoName> aList = policyXML.NameInfo.ToList();
+                    List<PortalOutputPolicyNameInfoName> aList = policyXML.NameInfo.ToList();
                     // All "X" names are removed first and then rebuilt from the form, so a
                     // repeated save never duplicates extra applicants.
                     aList.RemoveAll(o => o.NameType.StartsWith("X"));
@@ -39,7 +39,7 @@ namespace MobileAgentPortal
                     // FirstName key.
                     while (quoteJSON[indexString + "FirstName" + formattedString] != null)
                     {
-                        var nameInfoName = new drabevo.PortalOutputPolicyNameInfoName();
+                        var nameInfoName = new PortalOutputPolicyNameInfoName();
                         nameInfoName.FirstName = quoteJSON[indexString + "FirstName" + formattedString].ToString();
                         // MidInit, LastName and Relationship must be present for every FirstName.
                         // If one is missing, an exception ends the method before NameInfo is
@@ -86,7 +86,7 @@ namespace MobileAgentPortal
         public static long SaveQuoteAndPolicy(
             string data,
             ProductsPage productsPage,
-            DRABEVOSavedDataLibrary.DRABEVODatabase dbSavedData,
+            DRABEVODatabase dbSavedData,
             PortalOutputPolicy policyXML,
             AuthResponse agentInfo,
             List<products> selectedProducts,
@@ -153,7 +153,7 @@ namespace MobileAgentPortal
         /// to show. On a failed check with a web view, it also unchecks the product's
         /// add-second-applicant box.
         /// </summary>
-        public static string ValidateSpouseBenefitList(string data, PortalOutputPolicy policyXML, DRABEVOSavedDataLibrary.DRABEVODatabase dbData, object hybridWebView = null)
+        public static string ValidateSpouseBenefitList(string data, PortalOutputPolicy policyXML, DRABEVODatabase dbData, object hybridWebView = null)
         {
             var errorMessage = String.Empty;
             try
@@ -252,7 +252,7 @@ namespace MobileAgentPortal
         /// Same checks as ValidateSpouseBenefitList, but with no page scripting and no MedSupAge
         /// check. An empty string means the spouse is accepted.
         /// </summary>
-        public static string xValidateSpouseBenefitList(string data, PortalOutputPolicy policyXML, DRABEVOSavedDataLibrary.DRABEVODatabase dbData)
+        public static string xValidateSpouseBenefitList(string data, PortalOutputPolicy policyXML, DRABEVODatabase dbData)
         {
             try
             {
@@ -359,7 +359,7 @@ namespace MobileAgentPortal
         /// <summary>
         /// Builds one option object per field, or one per selectable value for "select" fields.
         /// </summary>
-        public static List<JObject> BuildJSONForDependentFields(IEnumerable<JObject> dependentfields, string state, string policysource,DRABEVOSavedDataLibrary.DRABEVODatabase dbData)
+        public static List<JObject> BuildJSONForDependentFields(IEnumerable<JObject> dependentfields, string state, string policysource,DRABEVODatabase dbData)
         {
             try
             {
@@ -479,7 +479,7 @@ namespace MobileAgentPortal
         /// rate area. A non-empty result is the message to show. Other errors are only logged.
         /// </summary>
         public static string CalculateUWCLSAmount(string data, object hybridWebView, PortalOutputPolicy policyXML, List<PortalOutputPoliciesPolicy> portalPolicies,
-            DRABEVOSavedDataLibrary.DRABEVODatabase dbData, Dictionary<string,List<PortalOutputPolicyBenefitInfoBenefit>> childBenefits, List<JObject> benefitsList,
+            DRABEVODatabase dbData, Dictionary<string,List<PortalOutputPolicyBenefitInfoBenefit>> childBenefits, List<JObject> benefitsList,
             IPageCallback pageCallback, Dictionary<string, List<PCOMP_GWCMPAUX>> benefitsListByProduct, AuthResponse agentInfo, List<products> selectedProducts)
         {
             var errorMssg = String.Empty;
@@ -541,8 +541,8 @@ namespace MobileAgentPortal
                 var FinalUWClass = string.Empty;
                 var NoTobacoDiscount = string.Empty;
                 decimal UWCLSAmt = dbData.CalculateUWCLSAmount((string)jsonData["id"], value, "A", policyXML.PolicyControl.IssueState, (string)jsonData["product_code"], policyXML,
-                                data, state_gender, benefitsList, out UnmodAnnPrem, out modifiedPremAmt, out HeightFt, out HeightIn,
-                                out Weight, out FinalUWClass, out Smoking, out NoTobacoDiscount, zipCode, out dependentfields);
+                                data, state_gender, benefitsList, ref UnmodAnnPrem, ref modifiedPremAmt, ref HeightFt, ref HeightIn,
+                                ref Weight, ref FinalUWClass, ref Smoking, ref NoTobacoDiscount, zipCode, out dependentfields);
                 // A result of -9999 means the applicant was not rated. Any text in dependentfields
                 // is shown; otherwise a height and weight message is used.
                 if (UWCLSAmt == new decimal(-9999.0))
@@ -617,7 +617,7 @@ namespace MobileAgentPortal
         {
             try
             {
-                List<drabevo.PortalOutputPolicyNameInfoName> nameInfo;
+                List<PortalOutputPolicyNameInfoName> nameInfo;
                 var spouse = "";
                 var product_code = jObject["product_code"] != null ? (string)jObject["product_code"] : "";
                 if (((string)jObject["id"]).Contains("_spouse"))

@@ -17,7 +17,6 @@ namespace MobileAgentPortal
 {
     public static partial class ProductsPageHelper
     {
-        static List<PortalOutputPolicyBenefitInfoBenefit> lstBenInfo;
         static object _webView;
 
         public static void RemoveXMLCase(string data, JObject jObject, object hybridWebView, PortalOutputPolicy policyXML, DRABEVODatabase dbData, IPageCallback pageCallback, double totalExecutionTimeInMilliSeconds)

@@ -70,7 +70,7 @@ namespace MobileAgentPortal
 							{
 								this.DisplayAlert("Submit Policy Error", "There was an error submitting the policy.", "OK");
 							}
-							DRABEVOApp.LogMessage(TelraNo.Constants.LogMsgType.Error, ex.Message, DRABEVOApp.Agent);
+							DRABEVOApp.LogMessage(Constants.LogMsgType.Error, ex.Message, DRABEVOApp.Agent);
 						}
 						else
 						{
@@ -106,7 +106,7 @@ namespace MobileAgentPortal
 					Device.BeginInvokeOnMainThread(() =>
 					{
 						this.DisplayAlert("Delete Policy Error", "There was an error deleting the policy.", "OK");
-						DRABEVOApp.LogMessage(TelraNo.Constants.LogMsgType.Error, ex.Message, DRABEVOApp.AgentInfo.AgentCode);
+						DRABEVOApp.LogMessage(Constants.LogMsgType.Error, ex.Message, DRABEVOApp.AgentInfo.AgentCode);
 					});
 				}
 				if (ok)

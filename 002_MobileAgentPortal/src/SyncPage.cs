@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using System.Xml.Serialization;
 using Xamarin.Forms;
-using DRABEVOShared;
 using MobileAgentPortal;
 using Rg.Plugins.Popup.Services;
 

@@ -1,7 +1,6 @@
 #region Using Directives
 
 using TelraNo;
-using MobileAgentPortal.Pages;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

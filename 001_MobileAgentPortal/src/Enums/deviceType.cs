@@ -6,7 +6,10 @@ namespace MobileAgentPortal.Enums
     public enum deviceType
     {
         IOS,
-        Droid,
-        Windows
+        ANDROID,
+        WINDOWS_UWP,
+        Desktop,
+        Tablet,
+        Phone
     }
 }

@@ -29,7 +29,7 @@ namespace DRATEVIO.Droid
 			var appVersion = info.VersionName;
 
 			int resName = 0;
-			if(_type == DBType.ProductionConfiguration)
+			if(_type == DBType.Configuration)
 			{
 				fileName = "prodcfg.db3";
 				resName = Resource.Raw.prodcfg;

@@ -155,7 +155,7 @@ namespace MobileAgentPortal.Droid
                 FileStream stream = new FileStream(gtlpath, FileMode.Create);
                 var doc = new Document(PageSize.A4);
                 var wri = PdfWriter.GetInstance(doc, stream);
-                HTMLWorker writer = new HTMLWorker(doc);
+                HtmlWorker writer = new HtmlWorker(doc);
                 doc.Open();
                 StringReader sr = new StringReader(html);
                 writer.StartDocument();

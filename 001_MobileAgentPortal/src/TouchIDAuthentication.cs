@@ -1,0 +1,10 @@
+namespace MobileAgentPortal
+{
+    /// <summary>
+    /// The platform's fingerprint sign-in.
+    /// </summary>
+    public interface TouchIDAuthentication
+    {
+        bool IsFingerprintAuthenticationPossible();
+    }
+}

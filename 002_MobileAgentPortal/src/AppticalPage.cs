@@ -1,0 +1,13 @@
+namespace MobileAgentPortal
+{
+    /// <summary>
+    /// An application questions screen, built and saved as the personal info screen is.
+    /// </summary>
+    public class AppticalPage : PersonalInfoPage
+    {
+        public override void SetPageCallback(string html)
+        {
+            DRABEVOApp.PageCallback.SetPageCallback(html, this, "AppticalPage");
+        }
+    }
+}
