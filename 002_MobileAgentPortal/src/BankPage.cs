@@ -188,7 +188,7 @@ namespace MobileAgentPortal
                     var BankAccount = JObject.Parse(data)["AccountNumber$68"]?.ToString();
                     string correlationid = "App: Mobile E-App, Agentcode: " + DRABEVOApp.PolicyXML[0].PolicyControl.ServicingAgent + ", Insured: " +
                         DRABEVOApp.PolicyXML[0].NameInfo[0].FirstName + " " + DRABEVOApp.PolicyXML[0].NameInfo[0].LastName;
-                    string t = await DRABEVOApp.RestService.ValidateBankAccount(BankAccount, bankRouting, "https://bankapi.insurer.example", correlationid);
+                    string t = await DRABEVOApp.RestService.ValidateBankAccount(BankAccount, bankRouting, Environment.GetEnvironmentVariable("BANK_API_URL") ?? "https://bankapi.insurer.example", correlationid);
                     // Only the exact reply "Account Invalid" stops the save; any other reply
                     // continues.
                     if (t == "Account Invalid")

@@ -78,8 +78,6 @@ namespace MobileAgentPortal
             html = html.Replace("<!--AgentHelpButtonStyle-->", "style=\"background-color:white;width:115px;height:24px\"");
             html = html.Replace("<!--FirstTimeUserStyle-->", "style=\"width:100%; font-size:14px; \"");
 
-            html = DRABEVOApp.SetLogoImageInHeader(html);
-
             if (online)     // update banners
             {
                 var bannerResponse = await DRABEVOApp.RestService.GetBannerImagesAsync(DRABEVOApp.ApplicationName == "BRIVOLIO" ? "20" : "01");
@@ -92,6 +90,8 @@ namespace MobileAgentPortal
                     html = html.Replace("[dynamicImage]", "data:image/png;base64," + imageBase64);
                 }
             }
+            // After the banner, which takes [dynamicImage] first; the header fills what is left.
+            html = DRABEVOApp.SetLogoImageInHeader(html);
             DRABEVOApp.PageCallback.SetPageCallback(html, this, "login");
         }
 

@@ -15,7 +15,8 @@ namespace TelraNo
 {
     public abstract class AbstractRestService : IRestService
     {
-        protected const string TEST_URL = "https://portal-api.example";
+        // PORTAL_API_URL points the app at another server; the portal's address stays the default.
+        protected static readonly string TEST_URL = Environment.GetEnvironmentVariable("PORTAL_API_URL") ?? "https://portal-api.example";
         protected const int TEN_SECS_TIMEOUT = 10000;
         protected const string SQL_LITE_FILENAME = "prodcfg.db3";
 
