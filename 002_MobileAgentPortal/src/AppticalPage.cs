@@ -1,9 +1,9 @@
 namespace MobileAgentPortal
 {
     /// <summary>
-    /// An application questions screen, built and saved as the personal info screen is.
+    /// An application questions screen, shown and saved as the membership screen is.
     /// </summary>
-    public class AppticalPage : PersonalInfoPage
+    public class AppticalPage : LANDEZOMembershipPage
     {
         public override void SetPageCallback(string html)
         {

@@ -40,7 +40,7 @@ namespace MobileAgentPortal
                 var navPage = DeviceSpecificScreenNavigation.GetNavPageFromStack(Navigation);
                 DRABEVOApp.CurrentScreen = navPage.ContentScreenNavigation;
 
-                if (DRABEVOApp.CurrentScreen.html_file.ToLower() == "sbsamembership")
+                if (DRABEVOApp.CurrentScreen == ContentScreenNavigation)
                 {
                     if (DRABEVOApp.PolicyXML[0].NameInfo.Any(o => o.NameType == "IN"))
                     {
