@@ -13,13 +13,13 @@ namespace MobileAgentPortal
     /// </summary>
     public class MenuPage : ContentPage
     {
-        public MenuPage() : this(new Config().GetHtml("menu").Replace("%ErrorMess%", ""))
+        public MenuPage() : this(new Config().GetHtml("menu"))
         {
         }
 
         public MenuPage(string html)
         {
-            html = DRABEVOApp.SetLogoImageInHeader(html);
+            html = DRABEVOApp.SetLogoImageInHeader(html.Replace("%ErrorMess%", ""));
             DRABEVOApp.PageCallback.SetPageCallback(html, this, "menu");
         }
 
