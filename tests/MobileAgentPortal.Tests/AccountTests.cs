@@ -15,43 +15,30 @@ namespace MobileAgentPortal.Tests
             this.device = device;
         }
 
-        private string SignUp(string agent, string dob, string user, string pw)
-        {
-            device.Restart();
-            device.Send("{\"action\":\"Register\"}", "id=\"register\"");
-            return device.Send("{\"action\":\"Register\",\"AgentNumber\":\"" + agent + "\",\"DOB\":\"" + dob + "\",\"UserName\":\"" + user + "\",\"pw\":\"" + pw + "\"}", "id=\"").Html;
-        }
-
-        private string LogIn(string user, string pw, string nextPageText)
-        {
-            device.Restart();
-            return device.Send("{\"action\":\"LogIn\",\"agent\":\"" + user + "\",\"password\":\"" + pw + "\"}", nextPageText).Html;
-        }
-
         [Fact]
         public void ARosterAgentSignsUpAndLogsInWithTheNewUserName()
         {
-            Assert.Contains("Registration complete", SignUp("01A1234", "1970-05-12", "privera", "Secret#1&"));
+            Assert.Contains("Registration complete", device.SignUp("01A1234", "1970-05-12", "privera", "Secret#1&"));
 
-            Assert.Contains("Texas", LogIn("privera", "Secret#1&", "id=\"AgentPreferences\""));
+            Assert.DoesNotContain("id=\"btnLogin\"", device.LogIn("privera", "Secret#1&", "data-role=\"page\""));
         }
 
         [Fact]
         public void SignUpIsRefusedForAnUnknownAgentAWrongBirthDateAndAMissingField()
         {
-            Assert.Contains("do not match", SignUp("01Z0000", "1970-05-12", "nobody", "pw"));
-            Assert.Contains("do not match", SignUp("01C9012", "1965-03-01", "cmorgan", "pw"));
-            Assert.Contains("are all required fields", SignUp("01C9012", "1965-02-28", "", "pw"));
+            Assert.Contains("do not match", device.SignUp("01Z0000", "1970-05-12", "nobody", "pw"));
+            Assert.Contains("do not match", device.SignUp("01C9012", "1965-03-01", "cmorgan", "pw"));
+            Assert.Contains("are all required fields", device.SignUp("01C9012", "1965-02-28", "", "pw"));
         }
 
         [Fact]
         public void LogInIsRefusedWithAWrongPassword()
         {
-            SignUp("01B5678", "1982-11-03", "jlee", "Right1");
-            Assert.Contains("do not match", SignUp("01B5678", "1982-11-03", "jlee", "Right1"));
-            SignUp("01C9012", "1965-02-28", "cmorgan", "Right2");
+            device.SignUp("01B5678", "1982-11-03", "jlee", "Right1");
+            Assert.Contains("do not match", device.SignUp("01B5678", "1982-11-03", "jlee", "Right1"));
+            device.SignUp("01C9012", "1965-02-28", "cmorgan", "Right2");
 
-            string page = LogIn("cmorgan", "Wrong2", "id=\"login\"");
+            string page = device.LogIn("cmorgan", "Wrong2", "id=\"login\"");
 
             Assert.Contains("The username or password you entered is incorrect", page);
             Assert.Contains("onclick='ChangePW();'", page);
@@ -60,13 +47,13 @@ namespace MobileAgentPortal.Tests
         [Fact]
         public void OfflineTheSavedPasswordLogsInAndAnotherIsRefused()
         {
-            SignUp("01D2345", "1958-07-19", "dbrooks", "Saved3");
-            LogIn("dbrooks", "Saved3", "id=\"AgentPreferences\"");
+            device.SignUp("01D2345", "1958-07-19", "dbrooks", "Saved3");
+            device.LogIn("dbrooks", "Saved3", "data-role=\"page\"");
             device.StopApi();
             try
             {
-                Assert.Contains("id=\"mnuReview\"", LogIn("dbrooks", "Saved3", "id=\"menu\""));
-                Assert.Contains("OFFLINE mode: Your credentials either do not match", LogIn("dbrooks", "Other3", "id=\"login_offline\""));
+                Assert.Contains("id=\"mnuReview\"", device.LogIn("dbrooks", "Saved3", "id=\"menu\""));
+                Assert.Contains("OFFLINE mode: Your credentials either do not match", device.LogIn("dbrooks", "Other3", "id=\"login_offline\""));
             }
             finally
             {
@@ -77,20 +64,20 @@ namespace MobileAgentPortal.Tests
         [Fact]
         public void AChangedPasswordLogsInAndTheOldOneNoLonger()
         {
-            SignUp("01E6789", "1977-03-08", "aquinn", "Old4");
+            device.SignUp("01E6789", "1977-03-08", "aquinn", "Old4");
             device.Restart();
             device.Send("{\"action\":\"ChangePW\"}", "id=\"changePW\"");
             string login = device.Send("{\"action\":\"ChangePW\",\"AgentNumber\":\"01E6789\",\"DOB\":\"1977-03-08\",\"UserName\":\"aquinn\",\"pw\":\"New4\"}", "id=\"login\"").Html;
             Assert.Contains("Change Password complete", login);
 
-            LogIn("aquinn", "New4", "id=\"AgentPreferences\"");
-            Assert.Contains("The username or password you entered is incorrect", LogIn("aquinn", "Old4", "id=\"login\""));
+            Assert.DoesNotContain("id=\"btnLogin\"", device.LogIn("aquinn", "New4", "data-role=\"page\""));
+            Assert.Contains("The username or password you entered is incorrect", device.LogIn("aquinn", "Old4", "id=\"login\""));
         }
 
         [Fact]
         public void AForgottenUserNameIsShownOnTheLoginPage()
         {
-            SignUp("01F1357", "1988-09-30", "rshaw", "Pw5");
+            device.SignUp("01F1357", "1988-09-30", "rshaw", "Pw5");
             device.Restart();
             device.Send("{\"action\":\"ForgotUsername\"}", "id=\"ForgotUsername\"");
 

@@ -26,7 +26,10 @@ namespace MobileAgentPortal.Tests
             Environment.SetEnvironmentVariable("BANK_API_URL", ApiUrl);
             Environment.SetEnvironmentVariable("DEVICE_PORT", "5181");
             Environment.SetEnvironmentVariable("PORTALAPI_DATA", Directory.CreateTempSubdirectory("portalapi").FullName);
-            Environment.SetEnvironmentVariable("PORTALAPI_CONFIG_DB", ConfigDb);
+            ServedConfigDb = Path.Combine(Directory.CreateTempSubdirectory("served").FullName, "prodcfg.db3");
+            File.Copy(ConfigDb, ServedConfigDb);
+            Environment.SetEnvironmentVariable("PORTALAPI_CONFIG_DB", ServedConfigDb);
+            Console.SetOut(Output);
 
             StartApi();
             Android.App.Activity.Launch<MobileAgentPortal.Droid.MainActivity>();
@@ -37,8 +40,14 @@ namespace MobileAgentPortal.Tests
 
         public string Personal => Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
-        /// <summary>The configuration database that PortalApi hands out for sync.</summary>
+        /// <summary>The configuration database that the app ships with.</summary>
         public string ConfigDb => Path.Combine(AppContext.BaseDirectory, "Resources", "raw", "prodcfg.db3");
+
+        /// <summary>The configuration database that PortalApi hands out for sync.</summary>
+        public string ServedConfigDb { get; }
+
+        /// <summary>What the device printed: the links, calls and mails a phone would open.</summary>
+        public StringWriter Output { get; } = new StringWriter();
 
         public void StartApi()
         {
@@ -75,7 +84,7 @@ namespace MobileAgentPortal.Tests
         /// <summary>Shows the login page as the app does at its start.</summary>
         public WebView Restart()
         {
-            return Navigate(() => Xamarin.Forms.Device.BeginInvokeOnMainThread(() => ((App)Xamarin.Forms.Application.Current).LoadPage("login", string.Empty)), "id=\"btnLogin\"");
+            return Send(() => Xamarin.Forms.Device.BeginInvokeOnMainThread(() => ((App)Xamarin.Forms.Application.Current).LoadPage("login", string.Empty)), "id=\"btnLogin\"");
         }
 
         /// <summary>
@@ -84,7 +93,31 @@ namespace MobileAgentPortal.Tests
         /// </summary>
         public WebView Send(string json, string nextPageText)
         {
-            return Navigate(() => Send(json), nextPageText);
+            return Send(() => Send(json), nextPageText);
+        }
+
+        public string SignUp(string agent, string dob, string user, string pw)
+        {
+            Restart();
+            Send("{\"action\":\"Register\"}", "id=\"register\"");
+            return Send("{\"action\":\"Register\",\"AgentNumber\":\"" + agent + "\",\"DOB\":\"" + dob + "\",\"UserName\":\"" + user + "\",\"pw\":\"" + pw + "\"}", "id=\"").Html;
+        }
+
+        /// <summary>What the device printed since the last call, waiting until it holds the text.</summary>
+        public string Printed(string text)
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(30);
+            while (!Output.ToString().Contains(text) && DateTime.UtcNow < end)
+                Thread.Sleep(20);
+            string printed = Output.ToString();
+            Output.GetStringBuilder().Clear();
+            return printed;
+        }
+
+        public string LogIn(string user, string pw, string nextPageText)
+        {
+            Restart();
+            return Send("{\"action\":\"LogIn\",\"agent\":\"" + user + "\",\"password\":\"" + pw + "\"}", nextPageText).Html;
         }
 
         public void Send(string json)
@@ -97,7 +130,8 @@ namespace MobileAgentPortal.Tests
             return WebView.WaitForPage(text, TimeSpan.FromSeconds(30));
         }
 
-        private WebView Navigate(Action action, string nextPageText)
+        /// <summary>Does what the user does and waits for the next page, which holds the text.</summary>
+        public WebView Send(Action action, string nextPageText)
         {
             WebView shown = WebView.Current;
             action();
