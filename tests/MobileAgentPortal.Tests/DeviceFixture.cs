@@ -14,7 +14,10 @@ namespace MobileAgentPortal.Tests
     /// </summary>
     public class DeviceFixture : IDisposable
     {
-        public const string ApiUrl = "http://127.0.0.1:5171";
+        /// <summary>TEST_PORT_BASE moves the ports, so that two test runs can share a machine.</summary>
+        private static readonly int port = int.Parse(Environment.GetEnvironmentVariable("TEST_PORT_BASE") ?? "5171");
+
+        public static readonly string ApiUrl = "http://127.0.0.1:" + port;
 
         private Process portalApi;
 
@@ -24,7 +27,7 @@ namespace MobileAgentPortal.Tests
             Environment.SetEnvironmentVariable("HOME", Home);
             Environment.SetEnvironmentVariable("PORTAL_API_URL", ApiUrl);
             Environment.SetEnvironmentVariable("BANK_API_URL", ApiUrl);
-            Environment.SetEnvironmentVariable("DEVICE_PORT", "5181");
+            Environment.SetEnvironmentVariable("DEVICE_PORT", (port + 10).ToString());
             Environment.SetEnvironmentVariable("PORTALAPI_DATA", Directory.CreateTempSubdirectory("portalapi").FullName);
             ServedConfigDb = Path.Combine(Directory.CreateTempSubdirectory("served").FullName, "prodcfg.db3");
             File.Copy(ConfigDb, ServedConfigDb);
