@@ -7,7 +7,6 @@ using Xamarin.Forms.Xaml;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Services;
-using Xamarin.Essentials;
 using MobileAgentPortal.Resources;
 
 namespace MobileAgentPortal
