@@ -39,11 +39,14 @@ namespace Xamarin.Forms
         /// <summary>
         /// Starts Xamarin.Forms on this device: the UI thread's platform services, the phone idiom,
         /// the system resources, the [assembly: ExportRenderer] and [assembly: Dependency] lists of
-        /// the loaded assemblies, and the app's data folder (SpecialFolder.Personal, $HOME/Documents).
+        /// the loaded assemblies, the app's data folder (SpecialFolder.Personal, $HOME/Documents) and
+        /// the phone's locale.
         /// </summary>
         public static void Init(Context activity, Bundle bundle)
         {
             Context = activity;
+            // The phone's locale: dates and amounts are written as on a US phone.
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("en-US");
             System.Environment.GetFolderPath(System.Environment.SpecialFolder.Personal, System.Environment.SpecialFolderOption.Create);
             Device.PlatformServices = new PlatformServices();
             Device.SetIdiom(TargetIdiom.Phone);

@@ -1,0 +1,145 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
+using Xunit;
+using WebView = Android.Webkit.WebView;
+
+namespace MobileAgentPortal.Tests
+{
+    /// <summary>
+    /// The application screens, from a quote's products page (Ann Baker, 40, TX, 3 units of CAN1)
+    /// to the policy number, as the configuration orders them (prodcfg.sql).
+    /// </summary>
+    [Collection("device")]
+    public class ApplicationTests
+    {
+        private static readonly DateTime Effective = DateTime.Today.AddDays(7);
+        private static readonly string Birth = Effective.AddYears(-40).AddMonths(-2).ToString("yyyy-MM-dd");
+
+        /// <summary>What each screen's page sends when the agent goes on, by the page's id.</summary>
+        private static readonly Dictionary<string, string> Answers = new Dictionary<string, string>
+        {
+            ["personalInfo"] = "{\"FirstName$1\":\"Ann\",\"MiddleName$2\":\"\",\"LastName$3\":\"Baker\",\"BirthDate$4\":\"" + Birth + "\",\"Address$5\":\"1 Main St\",\"City$6\":\"Austin\",\"State$7\":\"TX\",\"ZipCode$8\":\"73301\"}",
+            ["Underwriting"] = "{\"1$IN\":\"N\",\"2$IN\":\"N\"}",
+            ["replacementPage"] = "{\"1$4\":\"Old Mutual\",\"2$4\":\"Lower premium\"}",
+            ["disclosurePage"] = "{\"1$5\":\"Mail\"}",
+            ["authorizationPage"] = "{\"1$7\":\"Y\",\"2$7\":\"" + DateTime.Today.ToString("yyyy-MM-dd") + "\"}",
+            ["OOCPage"] = "{\"3$6\":\"Y\"}",
+            ["LANDEZOMembership"] = "{\"MembershipEnroll$76\":\"Y\"}",
+            ["AppticalPage"] = "{\"Citizenship$77\":\"US\"}",
+            ["AMLPage"] = "{\"Occupation$78\":\"Teacher\"}",
+            ["bankPage"] = "{\"AccountNumber$68\":\"123456789\",\"BankRouting$69\":\"011000015\",\"BankName$70\":\"First Bank\"}",
+            ["deliveryConsentPage"] = "{\"DeliveryConsent$71\":\"Y\"}",
+            ["verificationReminderPage"] = "{\"action\":\"Verified\"}",
+            ["Confirmation"] = "{\"action\":\"Confirm\"}",
+            ["electronicConsentPage"] = "{\"ElectronicConsent$72\":\"Y\",\"ApplicantSignature$73\":\"Ann Baker\"}",
+            ["submissionPage"] = "{\"action\":\"MainMenu\"}",
+        };
+
+        private readonly DeviceFixture device;
+
+        public ApplicationTests(DeviceFixture device)
+        {
+            this.device = device;
+        }
+
+        private static string Products(string action, string more = "")
+        {
+            return "{\"action\":\"" + action + "\",\"Modal Select\":\"Monthly\",\"select-cat-10\":\"CAN1\",\"fldCAN1\":\"3\",\"product_code\":\"CAN1\",\"productID\":101,\"catName\":\"Cancer\",\"contId\":\"_10\",\"ID\":1" + more + "}";
+        }
+
+        private static void Script(string json, string text)
+        {
+            WebView page = WebView.Current;
+            int seen = page.Evaluated.Count;
+            WebView.InvokeJavascriptInterface("jsBridge", "invokeAction", json);
+            DateTime end = DateTime.UtcNow.AddSeconds(30);
+            while (!page.Evaluated.Skip(seen).Any(s => s.Contains(text)) && DateTime.UtcNow < end)
+                Thread.Sleep(20);
+        }
+
+        private static string PageId(string html)
+        {
+            int start = html.IndexOf("data-role=\"page\" id=\"") + 21;
+            return html.Substring(start, html.IndexOf('"', start) - start);
+        }
+
+        private static NavigationContentPage Screen => DeviceSpecificScreenNavigation.GetNavPageFromStack(null);
+
+        private static PortalOutputPolicy Policy => DRABEVOApp.PolicyXML[0];
+
+        /// <summary>The saved application as the device keeps it: its status and its decrypted data.</summary>
+        private static savedPolicies Saved(out string data)
+        {
+            savedPolicies saved = DRABEVOApp.DatabaseSavedData.GetSavedPolicy(Screen.SavedPolicyId);
+            data = Crypto.Decrypt(saved.data, DRABEVOApp.LoginKey);
+            return saved;
+        }
+
+        /// <summary>Applies for a new quote and answers the screens until the one with the page id.</summary>
+        private string RunTo(string pageId, Dictionary<string, string> answers = null)
+        {
+            device.SignUp("01J4680", "1969-12-01", "kwest", "Apply9");
+            if (device.LogIn("kwest", "Apply9", "data-role=\"page\"").Contains("id=\"AgentPreferences\""))
+                device.Send("{\"state_44\":44}", "id=\"menu\"");
+            device.LogIn("kwest", "Apply9", "id=\"menu\"");
+            device.Send("{\"action\":\"mnuQuote\"}", "id=\"quoteinfo\"");
+            device.Send("{\"action\":\"QuoteInfoSave\",\"homeoffice\":\"\",\"agtcode\":\"\",\"recvdate\":\"\",\"effdt\":\"" + Effective.ToString("yyyy-MM-dd")
+                + "\",\"stdropdown\":\"TX\",\"fname\":\"Ann\",\"midname\":\"\",\"lname\":\"Baker\",\"birthdate\":\"" + Birth
+                + "\",\"radio-choice-b\":\"F\",\"spfname\":\"\",\"spmidname\":\"\",\"splname\":\"\",\"spbirthdate\":\"\"}", "id=\"products\"");
+            Script(Products("GetBenefits"), "GetBenefitData_Completed(");
+            Script(Products("GetBenefitAmount", ",\"id\":\"CAN1\",\"value\":\"3\",\"amtlbl\":\"#lblfldamtCAN1\",\"element\":\"fldCAN1\",\"attach_to\":\"IN\",\"desc\":\"Cancer Plan\""), "ShowQuoteAmount(");
+            string page = device.Send(Products("Apply"), "id=\"personalInfo\"").Html;
+            while (PageId(page) != pageId)
+            {
+                string id = PageId(page);
+                string answer = answers != null && answers.ContainsKey(id) ? answers[id] : Answers[id];
+                page = device.Send(answer, "data-role=\"page\"").Html;
+            }
+            return page;
+        }
+
+        private static string Dialog()
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(30);
+            while (PageDialog.Current == null && DateTime.UtcNow < end)
+                Thread.Sleep(20);
+            PageDialog dialog = PageDialog.Current;
+            dialog.Press(dialog.Buttons.First(b => b != null));
+            return dialog.Message;
+        }
+
+        /// <summary>Opens the side menu, which is built afresh for the screen shown, and taps its entry.</summary>
+        private string Menu(string title, string nextPageText)
+        {
+            Device.BeginInvokeOnMainThread(() => ((RootPage)Application.Current.MainPage).IsPresented = true);
+            DateTime end = DateTime.UtcNow.AddSeconds(30);
+            while (!((SideMenuPage)((RootPage)Application.Current.MainPage).Master).Menu.ItemsSource.Cast<MenuItem>().Any(m => m.Title == title) && DateTime.UtcNow < end)
+                Thread.Sleep(20);
+            return device.Send(() => ShellTests.Tap(title), nextPageText).Html;
+        }
+
+        [Fact]
+        public void PersonalInfoShowsTheQuotesInsuredAndSavesTheAddressEncrypted()
+        {
+            string page = RunTo("personalInfo");
+            Assert.Contains("\"question_name\":\"FirstName\"", page);
+            Assert.Contains("\"xml_response\":\"Ann\"", page);
+
+            RunToNext(page);
+
+            Assert.Equal("Austin", Policy.AddressInfo.First().City);
+            Saved(out string data);
+            Assert.Contains("\"City\":\"Austin\"", data);
+        }
+
+        private void RunToNext(string page)
+        {
+            device.Send(Answers[PageId(page)], "data-role=\"page\"");
+        }
+    }
+}
