@@ -47,7 +47,7 @@ namespace MobileAgentPortal
                 {
                     case "GetBenefits":
                         ProductsPageHelper.AddBenefitToSelectedProducts(data, policyXML, DRABEVOApp.PortalPolicies, DRABEVOApp.Database, DRABEVOApp.SelectedProducts);
-                        ProductsPageHelper.GetBenefits(data, hybridWebView, DRABEVOApp.Database, DRABEVOApp.BenefitsList, policyXML, DRABEVOApp.PageCallback);
+                        msg = ProductsPageHelper.GetBenefits(data, hybridWebView, DRABEVOApp.Database, DRABEVOApp.BenefitsList, policyXML, DRABEVOApp.PageCallback);
                         break;
                     case "GetBenefitAmount":
                         ProductsPageHelper.GetBenefitAmountCheckSpouseFirst(this, data, hybridWebView, policyXML, DRABEVOApp.PortalPolicies, DRABEVOApp.Database, DRABEVOApp.PageCallback,
@@ -64,7 +64,7 @@ namespace MobileAgentPortal
                         ProductsPageHelper.CopyRiders(data, jObject, ref msg, hybridWebView, policyXML, DRABEVOApp.Database, DRABEVOApp.PageCallback, DRABEVOApp.BenefitsList);
                         break;
                     case "CalculateUWCLSAmount":
-                        ProductsPageHelper.CalculateUWCLSAmount(data, hybridWebView, policyXML, DRABEVOApp.PortalPolicies, DRABEVOApp.Database, DRABEVOApp.ChildBenefits,
+                        msg = ProductsPageHelper.CalculateUWCLSAmount(data, hybridWebView, policyXML, DRABEVOApp.PortalPolicies, DRABEVOApp.Database, DRABEVOApp.ChildBenefits,
                             DRABEVOApp.BenefitsList, DRABEVOApp.PageCallback, DRABEVOApp.BenefitsListByProduct, DRABEVOApp.AgentInfo, DRABEVOApp.SelectedProducts);
                         break;
                     case "ClearBenefitsByCategory":

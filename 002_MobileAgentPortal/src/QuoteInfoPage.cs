@@ -57,6 +57,14 @@ namespace MobileAgentPortal
                     return;
                 }
 
+                if (SavedQuoteId <= 0)
+                {
+                    // A new quote is saved with its quote info alone; the products page takes the
+                    // state from the saved quote, where an edited quote or a saved products page
+                    // leaves it with the names and ages.
+                    savedPolicies saved = new savedPolicies { id = SavedPolicyId, quote_id = savedQuoteId };
+                    PolicyXMLHelper.UpdateSavedQuote(saved, DRABEVOApp.DatabaseSavedData, policyXML, DRABEVOApp.SelectedProducts, DRABEVOApp.LoginService);
+                }
                 SavedQuoteId = savedQuoteId;
                 JObject quote = new JObject();
                 quote.Add("action", "EditQuote");

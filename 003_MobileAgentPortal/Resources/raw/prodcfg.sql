@@ -33,7 +33,8 @@ CREATE TABLE t_ap_build_chart_cancer (id integer, gender varchar, height integer
 CREATE TABLE gi_info_by_state (id integer, state_id integer, gi_pref_require_nonSmoker integer, gi_pref_require_validWeight integer,
   allow_skip_smoker_q integer, allow_skip_weight_q integer);
 
--- benefits: one base coverage CAN1, 1-5 units of 1000, ages 18-64, all states
+-- benefits: one base coverage CAN1, 1-5 units of 1000, ages 18-64, all states, repriced on a mode change (MODALIZED);
+-- the category's Spouse question adds the spouse, who gets a copy of CAN1 (ATTACH_TO 'IN', copy_spouse not 'True')
 CREATE TABLE PCOMP_GWCMPAUX (PRODUCT_ID varchar, ACTION_IND varchar, AVAILABLE_WEB varchar, BAND varchar, SEX_CODE varchar,
   SEX_CODE_VARIANCE varchar, UWCLS varchar, UWCLS_VARIANCE varchar, AREA_ID varchar, AREA_ID_VARIANCE varchar, KDEF varchar,
   KDEF_VARIANCE varchar, IS_MODIFIER varchar, BAND_LIMITS varchar, AREA_ID_CONTROL varchar, AREA_ID_DISPLAY varchar,
@@ -65,8 +66,10 @@ CREATE TABLE GWCEXPUAX (COVERAGE_ID varchar, SEQ integer, IDX integer, UWCLS_COD
   UWCLS_DISP varchar, CONTROL_TYPE varchar, CEXPUAX_KEY0 blob);
 CREATE TABLE UWCLSFields (id integer, display_name varchar, control_type varchar, uw_def_value varchar, uw_def_text varchar,
   fieldval_order integer, min_value integer, max_value integer, increment integer, product_code varchar, validation_type varchar);
+INSERT INTO quote_questions (id, question_name, type, control_type) VALUES (1, 'Spouse', 'text', 'checkbox');
+INSERT INTO category_quote_info (id, category_id, quote_question_id, display_name) VALUES (1, 10, 1, 'Add Spouse');
 INSERT INTO PCOMP_GWCMPAUX VALUES ('CAN1', '', 'Y', 'N', 'N', 'N', 'N', 'N', 'N', 'N', 'N', 'N', 'N', '', '', '', '', '', 1, '@@', '',
-  0, 20991231, 'Cancer Plan', 'select', 'Y', 'N', 'IN', 1, 5, 18, 64, '', 1000, 'U', '', 1, 'N', 'CAN1', 'B', 'Cancer Plan', '',
+  0, 20991231, 'Cancer Plan', 'select', 'Y', 'N', 'IN', 1, 5, 18, 64, '', 1000, 'U', '', 1, 'Y', 'CAN1', 'B', 'Cancer Plan', '',
   18, 64, '', 'N', 'N', 0, 'N', 'N', 'N', 'H');
 
 -- rating: segment CAN1 (PCOVRSGT SEQ 1), mode rule M1 at PSEGT.SEGT_DATA chars 76-85, PMODE factors, annual rate per unit by SEQ = age + 1
