@@ -160,13 +160,13 @@ namespace MobileAgentPortal
                 if (hybridWebView != null)
                 {
                     pageCallback.addJSScript(hybridWebView,
-                        "$(" + jqueryCheckedElem + ").prop('checked',false).checkboxradio('refresh');");
+                        "$(\"" + jqueryCheckedElem + "\").prop('checked',false).checkboxradio('refresh');");
                 }
                 else
                 {
                     // Without a web view the script is kept in ExecuteJS for the caller to run
                     // later instead of being sent right away.
-                    ExecuteJS = "$(" + jqueryCheckedElem + ").prop('checked',false).checkboxradio('refresh');";
+                    ExecuteJS = "$(\"" + jqueryCheckedElem + "\").prop('checked',false).checkboxradio('refresh');";
                 }
                 // 99 signals a validation stop with msg filled in; 0 means the rider total script
                 // was issued.

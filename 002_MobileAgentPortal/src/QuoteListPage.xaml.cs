@@ -290,7 +290,7 @@ namespace MobileAgentPortal
 				result = ProductsPageHelper.PopulateNameInfo(
 					po.NameInfo[0].FirstName + " " + po.NameInfo[0].LastName,
 					(int)Math.Floor(po.NameInfo[0].IssueAge),
-					po.NameInfo[1].FirstName + po.NameInfo[1].LastName,
+					po.NameInfo[1].FirstName + " " + po.NameInfo[1].LastName,
 					(int)Math.Floor(po.NameInfo[1].IssueAge),
 					DRABEVOApp.PolicyXML[0].PolicyControl.IssueState,
 					result,
