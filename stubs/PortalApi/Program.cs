@@ -75,11 +75,13 @@ app.MapPost("/api/Membership/Authorize", (AuthRequest req) =>
         if (user == null || user.PasswordHash != Hash(user.PasswordSalt, req.Password ?? ""))
             return new AuthResponse { Success = false, ExceptionMessage = "The username or password you entered is incorrect." };
         var agent = AgentByCode(user.AgentCode);
-        var key = Convert.ToHexString(RandomNumberGenerator.GetBytes(16));
         if (!state.SessionKeys.TryGetValue(agent.AgentCode, out var keys))
             state.SessionKeys[agent.AgentCode] = keys = new List<string>();
-        keys.Add(key);
-        if (keys.Count > 20) keys.RemoveAt(0);
+        // The app keeps its saved quotes encrypted under the session key, so an agent gets the
+        // same key at every login.
+        if (keys.Count == 0)
+            keys.Add(Convert.ToHexString(RandomNumberGenerator.GetBytes(16)));
+        var key = keys[0];
         Save();
         var lastUpdate = seed.LastUpdateDate;
         if (configDb != null && File.Exists(configDb))
