@@ -91,6 +91,8 @@ namespace MobileAgentPortal
                             DRABEVOApp.SelectedProducts, DRABEVOApp.LoginService, DRABEVOApp.BenefitsList);
                         SavedPolicyId = DRABEVOApp.DatabaseSavedData.GetSavePolicyId(SavedQuoteId);
                         DRABEVOApp.ScreensNavigation = new Screen_Navigation_Helper().GetScreensToComplete(DRABEVOApp.SelectedProducts, DRABEVOApp.Database, policyXML.PolicyControl.IssueState);
+                        // The application starts at its first screen.
+                        DRABEVOApp.CurrentScreen = null;
                         new DeviceSpecificScreenNavigation().NavigateToNextScreen(string.Empty, Navigation, data, SavedPolicyId);
                         break;
                     case "LogEvent":

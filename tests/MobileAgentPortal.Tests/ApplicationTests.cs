@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Threading;
+using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using Xunit;
@@ -134,12 +135,115 @@ namespace MobileAgentPortal.Tests
 
             Assert.Equal("Austin", Policy.AddressInfo.First().City);
             Saved(out string data);
-            Assert.Contains("\"City\":\"Austin\"", data);
+            Assert.Equal("Austin", (string)JObject.Parse(data)["AddressInfo"][0]["City"]);
         }
 
-        private void RunToNext(string page)
+        [Fact]
+        public void AReplacingHealthAnswerOpensTheReplacementScreen()
         {
-            device.Send(Answers[PageId(page)], "data-role=\"page\"");
+            string page = RunTo("Underwriting");
+            Assert.Contains("diagnosed with, treated for", page);
+
+            string replacement = device.Send("{\"1$IN\":\"N\",\"2$IN\":\"Y\"}", "id=\"replacementPage\"").Html;
+            Assert.Contains("Name of the company whose policy is being replaced", replacement);
+            RunToNext(replacement);
+
+            Assert.Equal("Old Mutual", Policy.Policies[0].PortalOutputPolicyReplacementForm.ReplacementCompany);
+            Assert.Equal(new[] { "N", "Y" }, Policy.Policies[0].PolicyHealthQuestionsForInsured.Select(q => q.Response));
+        }
+
+        [Fact]
+        public void DisclosureAuthorizationAndOutlineAnswersGoOntoThePolicy()
+        {
+            RunToNext(RunTo("disclosurePage"));
+            Assert.Contains(DRABEVOApp.AgentInfo.DisplayName, PageHtml("authorizationPage"));
+            string outline = RunToNext(PageHtml("authorizationPage"));
+            Assert.Contains("annual premium: <b>$69.00", outline);
+            RunToNext(outline);
+
+            PortalOutputPoliciesPolicy policy = Policy.Policies[0];
+            Assert.Equal("Mail", policy.PortalOutputPolicyDisclosure.DeliveryMethod);
+            Assert.Equal("Y", policy.PortalOutputPolicyAuthorization.NoticeRights);
+        }
+
+        [Fact]
+        public void MembershipCitizenshipAndOccupationAreSaved()
+        {
+            RunTo("bankPage");
+
+            Assert.Equal("US", Policy.NameInfo[0].Citizenship);
+            Assert.Equal("Teacher", Policy.NameInfo[0].Occupation);
+        }
+
+        [Fact]
+        public void TheBankAccountIsValidatedWhenTheScreenIsOpenedAgain()
+        {
+            RunToNext(RunTo("bankPage"));
+            Assert.Equal("011000015", Policy.PaymentInfo.ABANumber);
+
+            string bank = Menu("Payment Information", "id=\"bankPage\"");
+            Assert.Contains("\"xml_response\":\"011000015\"", bank);
+            device.Send("{\"AccountNumber$68\":\"123456789\",\"BankRouting$69\":\"011000016\",\"BankName$70\":\"First Bank\"}");
+            Assert.Contains("The banking information entered is invalid", Dialog());
+            Assert.Equal("011000015", Policy.PaymentInfo.ABANumber);
+
+            device.Send(Answers["bankPage"].Replace("011000015", "021000021"), "id=\"deliveryConsentPage\"");
+            Assert.Equal("021000021", Policy.PaymentInfo.ABANumber);
+        }
+
+        [Fact]
+        public void TheVerificationReminderOpensTheHowToAndIsMarkedDone()
+        {
+            RunTo("verificationReminderPage");
+            device.Printed(string.Empty);
+
+            device.Send("showpdf");
+            Assert.Contains("OPEN https://eapp.insurer.example/Doc/Verification", device.Printed("Verification"));
+            Assert.Contains("Total Premium", device.Send(Answers["verificationReminderPage"], "id=\"Confirmation\"").Html);
+            Assert.Equal("0", Policy.IsVerified);
+        }
+
+        [Fact]
+        public void LeavingTheElectronicConsentSubmitsTheApplicationForAPolicyNumber()
+        {
+            string page = RunTo("submissionPage");
+
+            string number = DRABEVOApp.DatabaseSavedData.GetSavedPolicyNumbers(Screen.SavedPolicyId).Single().policy_number;
+            Assert.Contains("Your Policy Number(s): " + number, page);
+            Assert.Equal("Submitted", Saved(out string data).Status);
+            Assert.Equal("Ann Baker", Policy.PolicyControl.ApplicantSignature);
+            Assert.Contains(number, File.ReadAllText(Path.Combine(Environment.GetEnvironmentVariable("PORTALAPI_DATA"), "state.json")));
+
+            device.Send(Answers["submissionPage"], "id=\"menu\"");
+        }
+
+        [Fact]
+        public void OfflineTheApplicationIsKeptCompleteAndThePageSaysSo()
+        {
+            RunTo("electronicConsentPage");
+            device.StopApi();
+            try
+            {
+                string page = device.Send(Answers["electronicConsentPage"], "id=\"submissionPage\"").Html;
+
+                Assert.Contains("You appear to be offline right now. However your application was saved.", page);
+                Assert.Equal("Complete", Saved(out string data).Status);
+                Assert.Contains("offline", Dialog());
+            }
+            finally
+            {
+                device.StartApi();
+            }
+        }
+
+        private string PageHtml(string pageId)
+        {
+            return device.WaitForPage("id=\"" + pageId + "\"").Html;
+        }
+
+        private string RunToNext(string page)
+        {
+            return device.Send(Answers[PageId(page)], "data-role=\"page\"").Html;
         }
     }
 }

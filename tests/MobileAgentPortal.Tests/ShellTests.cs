@@ -22,7 +22,7 @@ namespace MobileAgentPortal.Tests
         }
 
         /// <summary>Taps the side menu's entry, as its list's ItemSelected does.</summary>
-        public static void Tap(string title)
+        internal static void Tap(string title)
         {
             Device.BeginInvokeOnMainThread(() =>
             {
