@@ -78,18 +78,16 @@ namespace MobileAgentPortal
                         ProductsPageHelper.UncheckCB(data, hybridWebView, DRABEVOApp.PageCallback);
                         break;
                     case "SaveQuote":
-                        SavedQuoteId = ProductsPageHelper.SaveQuoteAndPolicy(data, this, DRABEVOApp.DatabaseSavedData, policyXML, DRABEVOApp.AgentInfo,
+                        SavedPolicyId = ProductsPageHelper.SaveQuoteAndPolicy(data, this, DRABEVOApp.DatabaseSavedData, policyXML, DRABEVOApp.AgentInfo,
                             DRABEVOApp.SelectedProducts, DRABEVOApp.LoginService, DRABEVOApp.BenefitsList);
-                        SavedPolicyId = DRABEVOApp.DatabaseSavedData.GetSavePolicyId(SavedQuoteId);
                         break;
                     case "PrintQuote":
                         string page = ProductsPageHelper.GetPrintPageContents(policyXML, DRABEVOApp.ApplicationName, DRABEVOApp.SelectedProducts, DRABEVOApp.Database);
                         DeviceSpecificScreenNavigation.NavigateTo(new RootPage(new PDFPage(page, SavedPolicyId), "Products"), Navigation);
                         break;
                     case "Apply":
-                        SavedQuoteId = ProductsPageHelper.SaveQuoteAndPolicy(data, this, DRABEVOApp.DatabaseSavedData, policyXML, DRABEVOApp.AgentInfo,
+                        SavedPolicyId = ProductsPageHelper.SaveQuoteAndPolicy(data, this, DRABEVOApp.DatabaseSavedData, policyXML, DRABEVOApp.AgentInfo,
                             DRABEVOApp.SelectedProducts, DRABEVOApp.LoginService, DRABEVOApp.BenefitsList);
-                        SavedPolicyId = DRABEVOApp.DatabaseSavedData.GetSavePolicyId(SavedQuoteId);
                         DRABEVOApp.ScreensNavigation = new Screen_Navigation_Helper().GetScreensToComplete(DRABEVOApp.SelectedProducts, DRABEVOApp.Database, policyXML.PolicyControl.IssueState);
                         // The application starts at its first screen.
                         DRABEVOApp.CurrentScreen = null;

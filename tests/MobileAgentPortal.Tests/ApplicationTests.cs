@@ -81,13 +81,17 @@ namespace MobileAgentPortal.Tests
             return saved;
         }
 
-        /// <summary>Applies for a new quote and answers the screens until the one with the page id.</summary>
+        /// <summary>
+        /// Applies for a new quote and answers the screens until the one with the page id. The
+        /// agent is the quote tests' one: Review &amp; Resume reads every saved application on the
+        /// device with the signed-in agent's key.
+        /// </summary>
         private string RunTo(string pageId, Dictionary<string, string> answers = null)
         {
-            device.SignUp("01J4680", "1969-12-01", "kwest", "Apply9");
-            if (device.LogIn("kwest", "Apply9", "data-role=\"page\"").Contains("id=\"AgentPreferences\""))
+            device.SignUp("01H3579", "1979-04-02", "tgrant", "Quote8");
+            if (device.LogIn("tgrant", "Quote8", "data-role=\"page\"").Contains("id=\"AgentPreferences\""))
                 device.Send("{\"state_44\":44}", "id=\"menu\"");
-            device.LogIn("kwest", "Apply9", "id=\"menu\"");
+            device.LogIn("tgrant", "Quote8", "id=\"menu\"");
             device.Send("{\"action\":\"mnuQuote\"}", "id=\"quoteinfo\"");
             device.Send("{\"action\":\"QuoteInfoSave\",\"homeoffice\":\"\",\"agtcode\":\"\",\"recvdate\":\"\",\"effdt\":\"" + Effective.ToString("yyyy-MM-dd")
                 + "\",\"stdropdown\":\"TX\",\"fname\":\"Ann\",\"midname\":\"\",\"lname\":\"Baker\",\"birthdate\":\"" + Birth
@@ -234,6 +238,64 @@ namespace MobileAgentPortal.Tests
             {
                 device.StartApi();
             }
+        }
+
+        [Fact]
+        public void ReviewAndResumeSubmitsAKeptApplicationAndShowsItsPdf()
+        {
+            RunTo("electronicConsentPage");
+            long savedPolicyId = Screen.SavedPolicyId;
+            device.StopApi();
+            device.Send(Answers["electronicConsentPage"], "id=\"submissionPage\"");
+            Dialog();
+            device.StartApi();
+
+            device.LogIn("tgrant", "Quote8", "id=\"menu\"");
+            Assert.Contains("SubmitSavedPolicy(" + savedPolicyId + ")", device.Send("{\"action\":\"mnuReview\"}", "id=\"quotelist\"").Html);
+            string list = device.Send("{\"action\":\"SubmitPolicy\",\"SavedPolicyId\":" + savedPolicyId + "}", "id=\"quotelist\"").Html;
+
+            string number = DRABEVOApp.DatabaseSavedData.GetSavedPolicyNumbers(savedPolicyId).Single().policy_number;
+            Assert.Contains("ViewPDF('" + number + "')", list);
+            device.Printed(string.Empty);
+            device.Send("{\"action\":\"ViewPDF\",\"SavedPolicyId\":\"" + number + "\"}");
+            string pdf = device.Printed(".pdf").Split("OPEN ")[1].Trim();
+            using (System.Net.Http.HttpClient client = new System.Net.Http.HttpClient())
+            {
+                Assert.StartsWith("%PDF", client.GetStringAsync(pdf).Result);
+            }
+        }
+
+        [Fact]
+        public void AQuoteIsDeletedFromReviewAndResume()
+        {
+            RunTo("personalInfo");
+            long savedPolicyId = Screen.SavedPolicyId;
+            long quoteId = DRABEVOApp.DatabaseSavedData.GetSavedPolicy(savedPolicyId).quote_id;
+            device.LogIn("tgrant", "Quote8", "id=\"menu\"");
+            Assert.Contains("DeleteQuote(" + quoteId + ")", device.Send("{\"action\":\"mnuReview\"}", "id=\"quotelist\"").Html);
+
+            Assert.DoesNotContain("DeleteQuote(" + quoteId + ")", device.Send("{\"action\":\"DeleteQuote\",\"ID\":" + quoteId + "}", "id=\"quotelist\"").Html);
+            Assert.Null(DRABEVOApp.DatabaseSavedData.GetSavedPolicy(savedPolicyId));
+        }
+
+        [Fact]
+        public void TheQuoteIsEmailedAsAPdfPrintedAndLeftForTheProductsPage()
+        {
+            RunTo("personalInfo");
+            Menu("Products", "id=\"products\"");
+            string quote = device.Send(Products("PrintQuote"), "id=\"PDFPrintPage\"").Html;
+            Assert.Contains("Prepared For:<b>Ann", quote);
+            device.Printed(string.Empty);
+
+            device.Send("{\"action\":\"Email\",\"clientName\":\"Prepared For:Ann Baker\",\"markup\":\"<p>Prepared For: Ann Baker</p><p>Total Premium $6.04</p>\"}");
+            string mail = device.Printed("MAIL");
+            Assert.Contains("Requested Quote", mail);
+            string attachment = mail.Split("attachments: ")[1].Split(" (")[0];
+            Assert.StartsWith("%PDF", File.ReadAllText(attachment));
+
+            device.Send("{\"action\":\"Print\",\"markup\":\"<p>Total Premium $6.04</p>\"}");
+            Assert.Contains("PRINT", device.Printed("PRINT"));
+            Assert.Contains("id=\"products\"", device.Send("{\"action\":\"ProductsPage\"}", "id=\"products\"").Html);
         }
 
         private string PageHtml(string pageId)
