@@ -48,12 +48,22 @@ function showQuestions(container, questions, states) {
             } else {
                 input = $('<input>').attr('type', q.type.indexOf('calendar') === 0 || q.type === 'date' ? 'date' : 'text');
             }
-            input.val(q.value);
+            input.val(input.attr('type') === 'date' ? dateValue(q.value) : q.value);
             row.append(input);
         }
         input.attr({ id: q.key, name: q.key }).prop('required', q.required);
     });
     $(container).empty().append(form);
+}
+
+// A saved date as a date field takes it: yyyy-mm-dd.
+function dateValue(value) {
+    var date = new Date(value);
+    if (!value || isNaN(date)) {
+        return value;
+    }
+    function two(n) { return (n < 10 ? '0' : '') + n; }
+    return date.getFullYear() + '-' + two(date.getMonth() + 1) + '-' + two(date.getDate());
 }
 
 // The answers of the form, or null when the browser refuses the form (a required field left
