@@ -2,12 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using Newtonsoft.Json.Linq;
-using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
 using Xunit;
-using WebView = Android.Webkit.WebView;
 
 namespace MobileAgentPortal.Tests
 {
@@ -53,16 +49,6 @@ namespace MobileAgentPortal.Tests
             return "{\"action\":\"" + action + "\",\"Modal Select\":\"Monthly\",\"select-cat-10\":\"CAN1\",\"fldCAN1\":\"3\",\"product_code\":\"CAN1\",\"productID\":101,\"catName\":\"Cancer\",\"contId\":\"_10\",\"ID\":1" + more + "}";
         }
 
-        private static void Script(string json, string text)
-        {
-            WebView page = WebView.Current;
-            int seen = page.Evaluated.Count;
-            WebView.InvokeJavascriptInterface("jsBridge", "invokeAction", json);
-            DateTime end = DateTime.UtcNow.AddSeconds(30);
-            while (!page.Evaluated.Skip(seen).Any(s => s.Contains(text)) && DateTime.UtcNow < end)
-                Thread.Sleep(20);
-        }
-
         private static string PageId(string html)
         {
             int start = html.IndexOf("data-role=\"page\" id=\"") + 21;
@@ -96,8 +82,8 @@ namespace MobileAgentPortal.Tests
             device.Send("{\"action\":\"QuoteInfoSave\",\"homeoffice\":\"\",\"agtcode\":\"\",\"recvdate\":\"\",\"effdt\":\"" + Effective.ToString("yyyy-MM-dd")
                 + "\",\"stdropdown\":\"TX\",\"fname\":\"Ann\",\"midname\":\"\",\"lname\":\"Baker\",\"birthdate\":\"" + Birth
                 + "\",\"radio-choice-b\":\"F\",\"spfname\":\"\",\"spmidname\":\"\",\"splname\":\"\",\"spbirthdate\":\"\"}", "id=\"products\"");
-            Script(Products("GetBenefits"), "GetBenefitData_Completed(");
-            Script(Products("GetBenefitAmount", ",\"id\":\"CAN1\",\"value\":\"3\",\"amtlbl\":\"#lblfldamtCAN1\",\"element\":\"fldCAN1\",\"attach_to\":\"IN\",\"desc\":\"Cancer Plan\""), "ShowQuoteAmount(");
+            device.Script(Products("GetBenefits"), "GetBenefitData_Completed(");
+            device.Script(Products("GetBenefitAmount", ",\"id\":\"CAN1\",\"value\":\"3\",\"amtlbl\":\"#lblfldamtCAN1\",\"element\":\"fldCAN1\",\"attach_to\":\"IN\",\"desc\":\"Cancer Plan\""), "ShowQuoteAmount(");
             string page = device.Send(Products("Apply"), "id=\"personalInfo\"").Html;
             while (PageId(page) != pageId)
             {
@@ -106,26 +92,6 @@ namespace MobileAgentPortal.Tests
                 page = device.Send(answer, "data-role=\"page\"").Html;
             }
             return page;
-        }
-
-        private static string Dialog()
-        {
-            DateTime end = DateTime.UtcNow.AddSeconds(30);
-            while (PageDialog.Current == null && DateTime.UtcNow < end)
-                Thread.Sleep(20);
-            PageDialog dialog = PageDialog.Current;
-            dialog.Press(dialog.Buttons.First(b => b != null));
-            return dialog.Message;
-        }
-
-        /// <summary>Opens the side menu, which is built afresh for the screen shown, and taps its entry.</summary>
-        private string Menu(string title, string nextPageText)
-        {
-            Device.BeginInvokeOnMainThread(() => ((RootPage)Application.Current.MainPage).IsPresented = true);
-            DateTime end = DateTime.UtcNow.AddSeconds(30);
-            while (!((SideMenuPage)((RootPage)Application.Current.MainPage).Master).Menu.ItemsSource.Cast<MenuItem>().Any(m => m.Title == title) && DateTime.UtcNow < end)
-                Thread.Sleep(20);
-            return device.Send(() => ShellTests.Tap(title), nextPageText).Html;
         }
 
         [Fact]
@@ -185,10 +151,10 @@ namespace MobileAgentPortal.Tests
             RunToNext(RunTo("bankPage"));
             Assert.Equal("011000015", Policy.PaymentInfo.ABANumber);
 
-            string bank = Menu("Payment Information", "id=\"bankPage\"");
+            string bank = device.Menu("Payment Information", "id=\"bankPage\"");
             Assert.Contains("\"xml_response\":\"011000015\"", bank);
             device.Send("{\"AccountNumber$68\":\"123456789\",\"BankRouting$69\":\"011000016\",\"BankName$70\":\"First Bank\"}");
-            Assert.Contains("The banking information entered is invalid", Dialog());
+            Assert.Contains("The banking information entered is invalid", device.Dialog());
             Assert.Equal("011000015", Policy.PaymentInfo.ABANumber);
 
             device.Send(Answers["bankPage"].Replace("011000015", "021000021"), "id=\"deliveryConsentPage\"");
@@ -232,7 +198,7 @@ namespace MobileAgentPortal.Tests
 
                 Assert.Contains("You appear to be offline right now. However your application was saved.", page);
                 Assert.Equal("Complete", Saved(out string data).Status);
-                Assert.Contains("offline", Dialog());
+                Assert.Contains("offline", device.Dialog());
             }
             finally
             {
@@ -247,7 +213,7 @@ namespace MobileAgentPortal.Tests
             long savedPolicyId = Screen.SavedPolicyId;
             device.StopApi();
             device.Send(Answers["electronicConsentPage"], "id=\"submissionPage\"");
-            Dialog();
+            device.Dialog();
             device.StartApi();
 
             device.LogIn("tgrant", "Quote8", "id=\"menu\"");
@@ -282,7 +248,7 @@ namespace MobileAgentPortal.Tests
         public void TheQuoteIsEmailedAsAPdfPrintedAndLeftForTheProductsPage()
         {
             RunTo("personalInfo");
-            Menu("Products", "id=\"products\"");
+            device.Menu("Products", "id=\"products\"");
             string quote = device.Send(Products("PrintQuote"), "id=\"PDFPrintPage\"").Html;
             Assert.Contains("Prepared For:<b>Ann", quote);
             device.Printed(string.Empty);

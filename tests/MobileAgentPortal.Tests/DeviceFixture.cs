@@ -1,10 +1,13 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net.Http;
 using System.Threading;
-using Android.Webkit;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Android;
 using Xunit;
+using WebView = Android.Webkit.WebView;
 
 namespace MobileAgentPortal.Tests
 {
@@ -131,6 +134,54 @@ namespace MobileAgentPortal.Tests
         public WebView WaitForPage(string text)
         {
             return WebView.WaitForPage(text, TimeSpan.FromSeconds(30));
+        }
+
+        /// <summary>Sends what the page sends and returns the next script that the app has the page run holding the text.</summary>
+        public string Script(string json, string text)
+        {
+            WebView page = WebView.Current;
+            int seen = page.Evaluated.Count;
+            Send(json);
+            DateTime end = DateTime.UtcNow.AddSeconds(30);
+            string script;
+            while ((script = page.Evaluated.Skip(seen).FirstOrDefault(s => s.Contains(text))) == null)
+            {
+                if (DateTime.UtcNow > end)
+                    throw new TimeoutException("The page ran no script holding \"" + text + "\".");
+                Thread.Sleep(20);
+            }
+            return script;
+        }
+
+        /// <summary>Waits for the alert or action sheet the app shows, presses its first button and returns its message.</summary>
+        public string Dialog()
+        {
+            DateTime end = DateTime.UtcNow.AddSeconds(30);
+            while (PageDialog.Current == null && DateTime.UtcNow < end)
+                Thread.Sleep(20);
+            PageDialog dialog = PageDialog.Current;
+            dialog.Press(dialog.Buttons.First(b => b != null));
+            return dialog.Message;
+        }
+
+        /// <summary>Taps the side menu's entry, as its list's ItemSelected does.</summary>
+        public void Tap(string title)
+        {
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                ListView menu = ((SideMenuPage)((RootPage)Application.Current.MainPage).Master).Menu;
+                menu.SelectedItem = menu.ItemsSource.Cast<MenuItem>().First(m => m.Title == title);
+            });
+        }
+
+        /// <summary>Opens the side menu, which is built afresh for the page shown, and taps its entry.</summary>
+        public string Menu(string title, string nextPageText)
+        {
+            Device.BeginInvokeOnMainThread(() => ((RootPage)Application.Current.MainPage).IsPresented = true);
+            DateTime end = DateTime.UtcNow.AddSeconds(30);
+            while (!((SideMenuPage)((RootPage)Application.Current.MainPage).Master).Menu.ItemsSource.Cast<MenuItem>().Any(m => m.Title == title) && DateTime.UtcNow < end)
+                Thread.Sleep(20);
+            return Send(() => Tap(title), nextPageText).Html;
         }
 
         /// <summary>Does what the user does and waits for the next page, which holds the text.</summary>

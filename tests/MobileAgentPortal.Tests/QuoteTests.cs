@@ -2,10 +2,6 @@ using System;
 using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
-using System.Threading;
-using Xamarin.Forms;
-using Xamarin.Forms.Platform.Android;
-using WebView = Android.Webkit.WebView;
 using Xunit;
 
 namespace MobileAgentPortal.Tests
@@ -66,23 +62,6 @@ namespace MobileAgentPortal.Tests
 
         private static PortalOutputPoliciesPolicy Policy => DRABEVOApp.PolicyXML[0].Policies.Single(p => p.ProductCode == "CAN1");
 
-        /// <summary>Sends what the page sends and returns the next script the app has the page run that holds the text.</summary>
-        private static string Script(string json, string text)
-        {
-            WebView page = WebView.Current;
-            int seen = page.Evaluated.Count;
-            WebView.InvokeJavascriptInterface("jsBridge", "invokeAction", json);
-            DateTime end = DateTime.UtcNow.AddSeconds(30);
-            string script;
-            while ((script = page.Evaluated.Skip(seen).FirstOrDefault(s => s.Contains(text))) == null)
-            {
-                if (DateTime.UtcNow > end)
-                    throw new TimeoutException("The page ran no script holding \"" + text + "\".");
-                Thread.Sleep(20);
-            }
-            return script;
-        }
-
         /// <summary>The amounts that the script shows, in order: ShowQuoteAmount's or ShowQuoteAmountOnModeChange's.</summary>
         private static decimal[] Shown(string script)
         {
@@ -94,26 +73,6 @@ namespace MobileAgentPortal.Tests
         private static string Compact(string html)
         {
             return Regex.Replace(html, "\":\\s+", "\":");
-        }
-
-        private string Dialog()
-        {
-            DateTime end = DateTime.UtcNow.AddSeconds(30);
-            while (PageDialog.Current == null && DateTime.UtcNow < end)
-                Thread.Sleep(20);
-            PageDialog dialog = PageDialog.Current;
-            dialog.Press("OK");
-            return dialog.Message;
-        }
-
-        /// <summary>Opens the side menu, which is built afresh for the page shown, and taps its entry.</summary>
-        private string Menu(string title, string nextPageText)
-        {
-            Device.BeginInvokeOnMainThread(() => ((RootPage)Application.Current.MainPage).IsPresented = true);
-            DateTime end = DateTime.UtcNow.AddSeconds(30);
-            while (!((SideMenuPage)((RootPage)Application.Current.MainPage).Master).Menu.ItemsSource.Cast<MenuItem>().Any(m => m.Title == title) && DateTime.UtcNow < end)
-                Thread.Sleep(20);
-            return device.Send(() => ShellTests.Tap(title), nextPageText).Html;
         }
 
         private void LogInToMenu()
@@ -130,7 +89,7 @@ namespace MobileAgentPortal.Tests
             LogInToMenu();
             device.Send("{\"action\":\"mnuQuote\"}", "id=\"quoteinfo\"");
             string products = Compact(device.Send(QuoteInfo(spouseAge), "id=\"products\"").Html);
-            Script(Products("GetBenefits"), "GetBenefitData_Completed(");
+            device.Script(Products("GetBenefits"), "GetBenefitData_Completed(");
             return long.Parse(Regex.Match(products, "var savedQuote = \\[\\{[^;]*?\"id\":([0-9]+)").Groups[1].Value);
         }
 
@@ -140,14 +99,14 @@ namespace MobileAgentPortal.Tests
             LogInToMenu();
             Assert.Contains("{\"id\":44,\"state_cd\":\"TX\"", device.Send("{\"action\":\"mnuQuote\"}", "id=\"quoteinfo\"").Html);
             device.Send(QuoteInfo(38).Replace("\"radio-choice-b\":\"F\",", ""));
-            Assert.Contains("Select Gender", Dialog());
+            Assert.Contains("Select Gender", device.Dialog());
 
             string products = device.Send(QuoteInfo(38), "id=\"products\"").Html;
 
             Assert.Contains("\"product_code\":\"CAN1\"", products);
             Assert.Contains("Applicant: Ann Baker, age 40, F, State: TX", products);
             Assert.Contains("Spouse: Bob Baker, age 38, M", products);
-            string benefits = Script(Products("GetBenefits"), "GetBenefitData_Completed(");
+            string benefits = device.Script(Products("GetBenefits"), "GetBenefitData_Completed(");
             Assert.Contains("\"id\":\"CAN1\",\"modalized\":\"Y\"", benefits);
             Assert.Contains("\"id\":\"Spouse\"", benefits);
         }
@@ -157,23 +116,23 @@ namespace MobileAgentPortal.Tests
         {
             NewQuote();
 
-            Assert.Equal(6.0375m, Shown(Script(Units("3"), "ShowQuoteAmount(")).Last());
+            Assert.Equal(6.0375m, Shown(device.Script(Units("3"), "ShowQuoteAmount(")).Last());
             Assert.Equal(69.00m, Policy.BenefitInfoForInsured.Single().AnnualPremium);
 
-            Assert.Equal(new[] { 69.00m }, Shown(Script(Products("UpdateMode", "Annual"), "ShowQuoteAmountOnModeChange(")));
-            Assert.Equal(new[] { 17.94m }, Shown(Script(Products("UpdateMode", "Quarterly"), "ShowQuoteAmountOnModeChange(")));
-            Assert.Equal(new[] { 35.19m }, Shown(Script(Products("UpdateMode", "Semi-Annual"), "ShowQuoteAmountOnModeChange(")));
+            Assert.Equal(new[] { 69.00m }, Shown(device.Script(Products("UpdateMode", "Annual"), "ShowQuoteAmountOnModeChange(")));
+            Assert.Equal(new[] { 17.94m }, Shown(device.Script(Products("UpdateMode", "Quarterly"), "ShowQuoteAmountOnModeChange(")));
+            Assert.Equal(new[] { 35.19m }, Shown(device.Script(Products("UpdateMode", "Semi-Annual"), "ShowQuoteAmountOnModeChange(")));
             // The benefit keeps its mode premiums rounded to cents.
-            Assert.Equal(new[] { 6.04m }, Shown(Script(Products("UpdateMode", "Monthly"), "ShowQuoteAmountOnModeChange(")));
+            Assert.Equal(new[] { 6.04m }, Shown(device.Script(Products("UpdateMode", "Monthly"), "ShowQuoteAmountOnModeChange(")));
         }
 
         [Fact]
         public void TheSpouseIsAddedAtTheSpousesAgeAndRemoved()
         {
             NewQuote();
-            Script(Units("3"), "ShowQuoteAmount(");
+            device.Script(Units("3"), "ShowQuoteAmount(");
 
-            string added = Script(Spouse(true), "ChangeTotals(");
+            string added = device.Script(Spouse(true), "ChangeTotals(");
 
             // 38: SEQ 39, 22.00 a unit a year, 3 units: 66.00, monthly 5.775.
             Assert.Equal(new[] { 6.04m + 5.775m }, Shown(added));
@@ -181,7 +140,7 @@ namespace MobileAgentPortal.Tests
             Assert.Equal("True", Policy.Spouse);
             Assert.Equal(66.00m, Policy.BenefitInfoForSpouse.Single().AnnualPremium);
 
-            Assert.Equal(new[] { 6.04m }, Shown(Script(Spouse(false), "ChangeTotals(")));
+            Assert.Equal(new[] { 6.04m }, Shown(device.Script(Spouse(false), "ChangeTotals(")));
             Assert.Equal("False", Policy.Spouse);
             Assert.Null(Policy.BenefitInfoForSpouse);
         }
@@ -190,11 +149,11 @@ namespace MobileAgentPortal.Tests
         public void ASpouseOutsideTheProductsAgesIsRefusedAndTheBoxUnticked()
         {
             NewQuote(70);
-            Script(Units("3"), "ShowQuoteAmount(");
+            device.Script(Units("3"), "ShowQuoteAmount(");
 
-            string untick = Script(Spouse(true), "fldSpouse_CAN1");
+            string untick = device.Script(Spouse(true), "fldSpouse_CAN1");
 
-            Assert.Contains("Product available for ages 18-64", Dialog());
+            Assert.Contains("Product available for ages 18-64", device.Dialog());
             Assert.StartsWith("$(\"input[id='fldSpouse_CAN1']\")", untick);
             Assert.NotEqual("True", Policy.Spouse);
         }
@@ -203,12 +162,12 @@ namespace MobileAgentPortal.Tests
         public void ABenefitIsRemovedAndACategoryCleared()
         {
             NewQuote();
-            Script(Units("3"), "ShowQuoteAmount(");
+            device.Script(Units("3"), "ShowQuoteAmount(");
 
-            Assert.Equal(0m, Shown(Script(Units("0"), "ShowQuoteAmount(")).Last());
+            Assert.Equal(0m, Shown(device.Script(Units("0"), "ShowQuoteAmount(")).Last());
             Assert.Empty(Policy.BenefitInfoForInsured);
 
-            Script(Units("2"), "ShowQuoteAmount(");
+            device.Script(Units("2"), "ShowQuoteAmount(");
             device.Send(Products("ClearBenefitsByCategory", more: ",\"cat_name\":\"select-cat-10\",\"value\":\"none\"").Replace("\"select-cat-10\":\"CAN1\"", "\"select-cat-10\":\"none\""));
 
             Assert.Empty(DRABEVOApp.SelectedProducts);
@@ -219,8 +178,8 @@ namespace MobileAgentPortal.Tests
         public void ASavedQuoteIsResumedAfterSigningOffAndOnWithItsChoicesAndPremium()
         {
             long id = NewQuote();
-            Script(Units("3"), "ShowQuoteAmount(");
-            Script(Spouse(true), "ChangeTotals(");
+            device.Script(Units("3"), "ShowQuoteAmount(");
+            device.Script(Spouse(true), "ChangeTotals(");
             device.Send(Products("SaveQuote", more: ",\"fldSpouse_CAN1\":\"on\""));
 
             device.LogIn("tgrant", "Quote8", "id=\"menu\"");
@@ -233,24 +192,24 @@ namespace MobileAgentPortal.Tests
             Assert.Contains("var savedFields = [[{", products);
             Assert.Equal(6.04m, Policy.BenefitInfoForInsured.Single().Premium);
             Assert.Equal(5.78m, Policy.BenefitInfoForSpouse.Single().Premium);
-            Assert.Equal(6.0375m, Shown(Script(Units("3"), "ShowQuoteAmount(")).Last());
+            Assert.Equal(6.0375m, Shown(device.Script(Units("3"), "ShowQuoteAmount(")).Last());
         }
 
         [Fact]
         public void QuoteInfoAndProductsOpenFromTheSideMenuWhileAQuoteIsOpen()
         {
             long id = NewQuote();
-            Script(Units("3"), "ShowQuoteAmount(");
+            device.Script(Units("3"), "ShowQuoteAmount(");
             device.Send(Products("SaveQuote"));
 
-            string info = Menu("Quote Info", "id=\"quoteinfo\"");
+            string info = device.Menu("Quote Info", "id=\"quoteinfo\"");
             Assert.Contains("'EDIT_QUOTE'", info);
             Assert.Contains("\"FirstName\":\"Bob\"", info);
             string products = Compact(device.Send(QuoteInfo(45).Replace("{", "{\"ID\":" + id + ","), "id=\"products\"").Html);
             Assert.Contains("Spouse: Bob Baker, age 45, M", products);
             Assert.Contains("\"fldCAN1\":\"3\"", products);
 
-            Assert.Contains("Applicant: Ann Baker, age 40", Menu("Products", "id=\"products\""));
+            Assert.Contains("Applicant: Ann Baker, age 40", device.Menu("Products", "id=\"products\""));
         }
 
         [Fact]

@@ -21,19 +21,9 @@ namespace MobileAgentPortal.Tests
             this.device = device;
         }
 
-        /// <summary>Taps the side menu's entry, as its list's ItemSelected does.</summary>
-        internal static void Tap(string title)
-        {
-            Device.BeginInvokeOnMainThread(() =>
-            {
-                ListView menu = ((SideMenuPage)((RootPage)Application.Current.MainPage).Master).Menu;
-                menu.SelectedItem = menu.ItemsSource.Cast<MenuItem>().First(m => m.Title == title);
-            });
-        }
-
         private string Tap(string title, string nextPageText)
         {
-            return device.Send(() => Tap(title), nextPageText).Html;
+            return device.Send(() => device.Tap(title), nextPageText).Html;
         }
 
         /// <summary>Logs in to the main menu in its side-menu shell, choosing Texas first if asked.</summary>
@@ -89,7 +79,7 @@ namespace MobileAgentPortal.Tests
             LogInToMenu();
             device.Printed(string.Empty);
 
-            Tap("Contact Us");
+            device.Tap("Contact Us");
             while (PageDialog.Current == null)
                 Thread.Sleep(20);
             PageDialog.Current.Press("Email: agency@insurer-two.example");
