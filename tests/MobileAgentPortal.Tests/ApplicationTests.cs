@@ -44,11 +44,6 @@ namespace MobileAgentPortal.Tests
             this.device = device;
         }
 
-        private static string Products(string action, string more = "")
-        {
-            return "{\"action\":\"" + action + "\",\"Modal Select\":\"Monthly\",\"select-cat-10\":\"CAN1\",\"fldCAN1\":\"3\",\"product_code\":\"CAN1\",\"productID\":101,\"catName\":\"Cancer\",\"contId\":\"_10\",\"ID\":1" + more + "}";
-        }
-
         private static string PageId(string html)
         {
             int start = html.IndexOf("data-role=\"page\" id=\"") + 21;
@@ -82,9 +77,9 @@ namespace MobileAgentPortal.Tests
             device.Send("{\"action\":\"QuoteInfoSave\",\"homeoffice\":\"\",\"agtcode\":\"\",\"recvdate\":\"\",\"effdt\":\"" + Effective.ToString("yyyy-MM-dd")
                 + "\",\"stdropdown\":\"TX\",\"fname\":\"Ann\",\"midname\":\"\",\"lname\":\"Baker\",\"birthdate\":\"" + Birth
                 + "\",\"radio-choice-b\":\"F\",\"spfname\":\"\",\"spmidname\":\"\",\"splname\":\"\",\"spbirthdate\":\"\"}", "id=\"products\"");
-            device.Script(Products("GetBenefits"), "GetBenefitData_Completed(");
-            device.Script(Products("GetBenefitAmount", ",\"id\":\"CAN1\",\"value\":\"3\",\"amtlbl\":\"#lblfldamtCAN1\",\"element\":\"fldCAN1\",\"attach_to\":\"IN\",\"desc\":\"Cancer Plan\""), "ShowQuoteAmount(");
-            string page = device.Send(Products("Apply"), "id=\"personalInfo\"").Html;
+            device.Script(QuoteTests.Products("GetBenefits"), "GetBenefitData_Completed(");
+            device.Script(QuoteTests.Units("3"), "ShowQuoteAmount(");
+            string page = device.Send(QuoteTests.Products("Apply"), "id=\"personalInfo\"").Html;
             while (PageId(page) != pageId)
             {
                 string id = PageId(page);
@@ -249,7 +244,7 @@ namespace MobileAgentPortal.Tests
         {
             RunTo("personalInfo");
             device.Menu("Products", "id=\"products\"");
-            string quote = device.Send(Products("PrintQuote"), "id=\"PDFPrintPage\"").Html;
+            string quote = device.Send(QuoteTests.Products("PrintQuote"), "id=\"PDFPrintPage\"").Html;
             Assert.Contains("Prepared For:<b>Ann", quote);
             device.Printed(string.Empty);
 

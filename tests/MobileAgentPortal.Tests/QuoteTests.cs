@@ -43,13 +43,13 @@ namespace MobileAgentPortal.Tests
         }
 
         /// <summary>What the products page sends for CAN1: its form's fields and the action's keys.</summary>
-        private static string Products(string action, string mode = "Monthly", string units = "3", string more = "")
+        internal static string Products(string action, string mode = "Monthly", string units = "3", string more = "")
         {
             return "{\"action\":\"" + action + "\",\"Modal Select\":\"" + mode + "\",\"select-cat-10\":\"CAN1\",\"fldCAN1\":\"" + units
                 + "\",\"product_code\":\"CAN1\",\"productID\":101,\"catName\":\"Cancer\",\"contId\":\"_10\",\"ID\":1" + more + "}";
         }
 
-        private static string Units(string units, string mode = "Monthly")
+        internal static string Units(string units, string mode = "Monthly")
         {
             return Products("GetBenefitAmount", mode, units, ",\"id\":\"CAN1\",\"value\":\"" + units
                 + "\",\"amtlbl\":\"#lblfldamtCAN1\",\"element\":\"fldCAN1\",\"attach_to\":\"IN\",\"desc\":\"Cancer Plan\"");
