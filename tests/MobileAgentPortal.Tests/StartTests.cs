@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Net.Http;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace MobileAgentPortal.Tests
@@ -15,13 +17,20 @@ namespace MobileAgentPortal.Tests
         }
 
         [Fact]
-        public void TheAppStartsOnTheLoginPageWithItsBannerAndLogsWhatThePageSends()
+        public void TheAppStartsOnTheLoginPageWithItsBannerAndAssetsAndLogsWhatThePageSends()
         {
             string html = device.WaitForPage("id=\"btnLogin\"").Html;
 
             Assert.DoesNotContain("%ErrorMess%", html);
             Assert.DoesNotContain("[logoImgSrc]", html);
             Assert.Contains("src=\"data:image/png;base64,", html);
+            using (HttpClient client = new HttpClient())
+            {
+                foreach (Match asset in Regex.Matches(html, "(?:src|href)=\"((?:css|js)/[^\"]+)\""))
+                {
+                    Assert.True(client.GetAsync(Android.Webkit.WebView.Address + asset.Groups[1].Value).Result.IsSuccessStatusCode, asset.Groups[1].Value);
+                }
+            }
 
             device.Send("{\"action\":\"LogEvent\",\"text\":\"login page shown\"}");
 
