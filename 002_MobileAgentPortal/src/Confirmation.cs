@@ -16,7 +16,7 @@ namespace MobileAgentPortal
         {
             string confirmationData = ProductsPageHelper.GetConfirmationContents(DRABEVOApp.PolicyXML[0], DRABEVOApp.ApplicationName, DRABEVOApp.SelectedProducts, DRABEVOApp.Database);
 
-            return new Config().GetHtml(nextScreen.html_file).Replace("GetConfirmationData()", confirmationData);
+            return new Config().GetHtml(nextScreen.html_file).Replace("GetConfirmationData()", confirmationData == string.Empty ? "[]" : confirmationData);
         }
 
         public override void SetPageCallback(string html)

@@ -367,6 +367,7 @@ namespace MobileAgentPortal
                                         benefitInfoSpouse.ProductDesc = benefitInfoInsured.ProductDesc;
                                         benefitInfoSpouse.BenefitAmount = benefitInfoInsured.BenefitAmount;
                                         benefitInfoSpouse.ExtKey1 = benefitInfoInsured.ExtKey1;
+                                        benefitInfoSpouse.BenefitType = benefitInfoInsured.BenefitType;
 
                                         benefitInfoForSpouse.Add(benefitInfoSpouse);
 

@@ -67,18 +67,20 @@ namespace MobileAgentPortal.Tests
         /// agent is the quote tests' one: Review &amp; Resume reads every saved application on the
         /// device with the signed-in agent's key.
         /// </summary>
-        private string RunTo(string pageId, Dictionary<string, string> answers = null)
+        private string RunTo(string pageId, Dictionary<string, string> answers = null, bool spouse = false)
         {
             device.SignUp("01H3579", "1979-04-02", "tgrant", "Quote8");
             if (device.LogIn("tgrant", "Quote8", "data-role=\"page\"").Contains("id=\"AgentPreferences\""))
                 device.Send("{\"state_44\":44}", "id=\"menu\"");
             device.LogIn("tgrant", "Quote8", "id=\"menu\"");
             device.Send("{\"action\":\"mnuQuote\"}", "id=\"quoteinfo\"");
-            device.Send("{\"action\":\"QuoteInfoSave\",\"homeoffice\":\"\",\"agtcode\":\"\",\"recvdate\":\"\",\"effdt\":\"" + Effective.ToString("yyyy-MM-dd")
+            device.Send(spouse ? QuoteTests.QuoteInfo(38) : "{\"action\":\"QuoteInfoSave\",\"homeoffice\":\"\",\"agtcode\":\"\",\"recvdate\":\"\",\"effdt\":\"" + Effective.ToString("yyyy-MM-dd")
                 + "\",\"stdropdown\":\"TX\",\"fname\":\"Ann\",\"midname\":\"\",\"lname\":\"Baker\",\"birthdate\":\"" + Birth
                 + "\",\"radio-choice-b\":\"F\",\"spfname\":\"\",\"spmidname\":\"\",\"splname\":\"\",\"spbirthdate\":\"\"}", "id=\"products\"");
             device.Script(QuoteTests.Products("GetBenefits"), "GetBenefitData_Completed(");
             device.Script(QuoteTests.Units("3"), "ShowQuoteAmount(");
+            if (spouse)
+                device.Script(QuoteTests.Spouse(true), "ChangeTotals(");
             string page = device.Send(QuoteTests.Products("Apply"), "id=\"personalInfo\"").Html;
             while (PageId(page) != pageId)
             {
@@ -166,6 +168,16 @@ namespace MobileAgentPortal.Tests
             Assert.Contains("OPEN https://eapp.insurer.example/Doc/Verification", device.Printed("Verification"));
             Assert.Contains("Total Premium", device.Send(Answers["verificationReminderPage"], "id=\"Confirmation\"").Html);
             Assert.Equal("0", Policy.IsVerified);
+        }
+
+        [Fact]
+        public void WithASpouseTheConfirmationNamesBothApplicantsTheirBenefitsAndTheTotal()
+        {
+            string page = RunTo("Confirmation", spouse: true);
+
+            Assert.Contains("Applicant 2:<b>Bob", page);
+            Assert.Contains("Applicant 2/Spouse", page);
+            Assert.Contains("Total Premium</b></b></td><td style='text-align:right'>$11.82", page);
         }
 
         [Fact]

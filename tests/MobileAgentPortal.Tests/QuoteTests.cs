@@ -34,7 +34,7 @@ namespace MobileAgentPortal.Tests
         }
 
         /// <summary>What the quote info page sends: Ann Baker, 40, and her spouse at the age given.</summary>
-        private static string QuoteInfo(int spouseAge)
+        internal static string QuoteInfo(int spouseAge)
         {
             return "{\"action\":\"QuoteInfoSave\",\"homeoffice\":\"\",\"agtcode\":\"\",\"recvdate\":\"\",\"effdt\":\"" + Date(Effective)
                 + "\",\"stdropdown\":\"TX\",\"fname\":\"Ann\",\"midname\":\"\",\"lname\":\"Baker\",\"birthdate\":\"" + Born(40)
@@ -55,7 +55,7 @@ namespace MobileAgentPortal.Tests
                 + "\",\"amtlbl\":\"#lblfldamtCAN1\",\"element\":\"fldCAN1\",\"attach_to\":\"IN\",\"desc\":\"Cancer Plan\"");
         }
 
-        private static string Spouse(bool on)
+        internal static string Spouse(bool on)
         {
             return Products("CopyRiders", more: ",\"id\":\"Spouse\"" + (on ? ",\"fldSpouse_CAN1\":\"on\"" : ""));
         }
