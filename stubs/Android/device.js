@@ -67,7 +67,7 @@
         if (build) {
             layer = element('div', 'position:fixed;left:0;top:0;right:0;bottom:0;z-index:2147483646;' +
                 'background:rgba(0,0,0,.5);display:flex;align-items:center;justify-content:center;font-family:sans-serif');
-            var box = element('div', 'background:#fff;color:#000;padding:16px;border-radius:4px;min-width:240px;max-width:80%');
+            var box = element('div', 'background:#fff;color:#000;padding:16px;border-radius:4px;min-width:240px;max-width:80%;max-height:90%;overflow:auto');
             build(box);
             layer.appendChild(box);
             document.body.appendChild(layer);
