@@ -34,6 +34,12 @@ namespace MobileAgentPortal
             hybridWebView = DRABEVOApp.PageCallback.SetPageCallback(html, this, "products");
         }
 
+        private void SaveQuote(string data, PortalOutputPolicy policyXML)
+        {
+            SavedPolicyId = ProductsPageHelper.SaveQuoteAndPolicy(data, this, DRABEVOApp.DatabaseSavedData, policyXML, DRABEVOApp.AgentInfo,
+                DRABEVOApp.SelectedProducts, DRABEVOApp.LoginService, DRABEVOApp.BenefitsList);
+        }
+
         public void processCallback(string data)
         {
             try
@@ -78,16 +84,17 @@ namespace MobileAgentPortal
                         ProductsPageHelper.UncheckCB(data, hybridWebView, DRABEVOApp.PageCallback);
                         break;
                     case "SaveQuote":
-                        SavedPolicyId = ProductsPageHelper.SaveQuoteAndPolicy(data, this, DRABEVOApp.DatabaseSavedData, policyXML, DRABEVOApp.AgentInfo,
-                            DRABEVOApp.SelectedProducts, DRABEVOApp.LoginService, DRABEVOApp.BenefitsList);
+                        SaveQuote(data, policyXML);
                         break;
                     case "PrintQuote":
+                        // The print page, its PDF and mail name the agent that saving puts on the
+                        // policy, and its way back reloads the saved quote.
+                        SaveQuote(data, policyXML);
                         string page = ProductsPageHelper.GetPrintPageContents(policyXML, DRABEVOApp.ApplicationName, DRABEVOApp.SelectedProducts, DRABEVOApp.Database);
                         DeviceSpecificScreenNavigation.NavigateTo(new RootPage(new PDFPage(page, SavedPolicyId), "Products"), Navigation);
                         break;
                     case "Apply":
-                        SavedPolicyId = ProductsPageHelper.SaveQuoteAndPolicy(data, this, DRABEVOApp.DatabaseSavedData, policyXML, DRABEVOApp.AgentInfo,
-                            DRABEVOApp.SelectedProducts, DRABEVOApp.LoginService, DRABEVOApp.BenefitsList);
+                        SaveQuote(data, policyXML);
                         DRABEVOApp.ScreensNavigation = new Screen_Navigation_Helper().GetScreensToComplete(DRABEVOApp.SelectedProducts, DRABEVOApp.Database, policyXML.PolicyControl.IssueState);
                         // The application starts at its first screen.
                         DRABEVOApp.CurrentScreen = null;

@@ -63,11 +63,11 @@ namespace MobileAgentPortal.Tests
         }
 
         /// <summary>
-        /// Applies for a new quote and answers the screens until the one with the page id. The
-        /// agent is the quote tests' one: Review &amp; Resume reads every saved application on the
-        /// device with the signed-in agent's key.
+        /// A new quote on its products page, not yet saved. The agent is the quote tests' one:
+        /// Review &amp; Resume reads every saved application on the device with the signed-in
+        /// agent's key.
         /// </summary>
-        private string RunTo(string pageId, Dictionary<string, string> answers = null, bool spouse = false)
+        private void Quote(bool spouse)
         {
             device.SignUp("01H3579", "1979-04-02", "tgrant", "Quote8");
             if (device.LogIn("tgrant", "Quote8", "data-role=\"page\"").Contains("id=\"AgentPreferences\""))
@@ -81,6 +81,12 @@ namespace MobileAgentPortal.Tests
             device.Script(QuoteTests.Units("3"), "ShowQuoteAmount(");
             if (spouse)
                 device.Script(QuoteTests.Spouse(true), "ChangeTotals(");
+        }
+
+        /// <summary>Applies for a new quote and answers the screens until the one with the page id.</summary>
+        private string RunTo(string pageId, Dictionary<string, string> answers = null, bool spouse = false)
+        {
+            Quote(spouse);
             string page = device.Send(QuoteTests.Products("Apply"), "id=\"personalInfo\"").Html;
             while (PageId(page) != pageId)
             {
@@ -252,23 +258,23 @@ namespace MobileAgentPortal.Tests
         }
 
         [Fact]
-        public void TheQuoteIsEmailedAsAPdfPrintedAndLeftForTheProductsPage()
+        public void AQuoteIsSavedWhenPrintedEmailedAsAPdfAndLeftForTheProductsPage()
         {
-            RunTo("personalInfo");
-            device.Menu("Products", "id=\"products\"");
+            Quote(false);
             string quote = device.Send(QuoteTests.Products("PrintQuote"), "id=\"PDFPrintPage\"").Html;
             Assert.Contains("Prepared For:<b>Ann", quote);
+            Assert.Contains("Prepared By:<b>" + DRABEVOApp.AgentInfo.DisplayName + "</b>", quote);
             device.Printed(string.Empty);
 
             device.Send("{\"action\":\"Email\",\"clientName\":\"Prepared For:Ann Baker\",\"markup\":\"<p>Prepared For: Ann Baker</p><p>Total Premium $6.04</p>\"}");
             string mail = device.Printed("MAIL");
-            Assert.Contains("Requested Quote", mail);
+            Assert.Contains(DRABEVOApp.AgentInfo.DisplayName + " - Requested Quote", mail);
             string attachment = mail.Split("attachments: ")[1].Split(" (")[0];
             Assert.StartsWith("%PDF", File.ReadAllText(attachment));
 
             device.Send("{\"action\":\"Print\",\"markup\":\"<p>Total Premium $6.04</p>\"}");
             Assert.Contains("PRINT", device.Printed("PRINT"));
-            Assert.Contains("id=\"products\"", device.Send("{\"action\":\"ProductsPage\"}", "id=\"products\"").Html);
+            Assert.Contains("\"fldCAN1\":\"3\"", QuoteTests.Compact(device.Send("{\"action\":\"ProductsPage\"}", "id=\"products\"").Html));
         }
 
         private string PageHtml(string pageId)

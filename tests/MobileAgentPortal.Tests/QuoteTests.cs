@@ -70,7 +70,7 @@ namespace MobileAgentPortal.Tests
         }
 
         /// <summary>The page with its JSON's "key": value pairs written without the space the app may put in.</summary>
-        private static string Compact(string html)
+        internal static string Compact(string html)
         {
             return Regex.Replace(html, "\":\\s+", "\":");
         }
