@@ -20,7 +20,7 @@ namespace MobileAgentPortal.Tests
         /// <summary>What each screen's page sends when the agent goes on, by the page's id.</summary>
         private static readonly Dictionary<string, string> Answers = new Dictionary<string, string>
         {
-            ["personalInfo"] = "{\"FirstName$1\":\"Ann\",\"MiddleName$2\":\"\",\"LastName$3\":\"Baker\",\"BirthDate$4\":\"" + Birth + "\",\"Address$5\":\"1 Main St\",\"City$6\":\"Austin\",\"State$7\":\"TX\",\"ZipCode$8\":\"73301\"}",
+            ["personalInfo"] = "{\"FirstName$1\":\"Ann\",\"MiddleName$2\":\"\",\"LastName$3\":\"Baker\",\"BirthDate$4\":\"" + Birth + "\",\"Address$5\":\"1 Main St\",\"City$6\":\"Austin\",\"State$7\":\"TX\",\"ZipCode$8\":\"73301\",\"PaymentForm$80\":\"PAC\"}",
             ["Underwriting"] = "{\"1$IN\":\"N\",\"2$IN\":\"N\"}",
             ["replacementPage"] = "{\"1$4\":\"Old Mutual\",\"2$4\":\"Lower premium\"}",
             ["disclosurePage"] = "{\"1$5\":\"Mail\"}",
@@ -149,19 +149,26 @@ namespace MobileAgentPortal.Tests
         }
 
         [Fact]
-        public void TheBankAccountIsValidatedWhenTheScreenIsOpenedAgain()
+        public void TheBankAccountOfABankDraftIsValidatedOnTheFirstPass()
         {
-            RunToNext(RunTo("bankPage"));
-            Assert.Equal("011000015", Policy.PaymentInfo.ABANumber);
+            RunTo("bankPage");
+            Assert.Equal("PAC", Policy.PaymentInfo.PaymentForm);
 
-            string bank = device.Menu("Payment Information", "id=\"bankPage\"");
-            Assert.Contains("\"xml_response\":\"011000015\"", bank);
             device.Send("{\"AccountNumber$68\":\"123456789\",\"BankRouting$69\":\"011000016\",\"BankName$70\":\"First Bank\"}");
             Assert.Contains("The banking information entered is invalid", device.Dialog());
-            Assert.Equal("011000015", Policy.PaymentInfo.ABANumber);
+            Assert.NotEqual("011000016", Policy.PaymentInfo.ABANumber);
 
-            device.Send(Answers["bankPage"].Replace("011000015", "021000021"), "id=\"deliveryConsentPage\"");
-            Assert.Equal("021000021", Policy.PaymentInfo.ABANumber);
+            device.Send(Answers["bankPage"], "id=\"deliveryConsentPage\"");
+            Assert.Equal("011000015", Policy.PaymentInfo.ABANumber);
+        }
+
+        [Fact]
+        public void ACardPaymentAsksNoBankAccount()
+        {
+            string bank = RunTo("bankPage", new Dictionary<string, string> { ["personalInfo"] = Answers["personalInfo"].Replace("PAC", "CRD") });
+
+            Assert.DoesNotContain("BankRouting", bank);
+            device.Send("{}", "id=\"deliveryConsentPage\"");
         }
 
         [Fact]
