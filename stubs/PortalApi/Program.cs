@@ -2,9 +2,9 @@
 // account validation that BankPage calls), written for this project so the app can run against a local server.
 //
 // Its own store: seed.json (the roster of agents: agent code, names, last 4 SSN, date of birth, zip, company,
-// states, categories; LastUpdateDate, LastReleaseDate) and banners/ beside it, read-only; runtime state
-// (registered users, issued session keys, the last policy number, submitted policies) in state.json under the
-// data folder, whose wwwroot/ is served statically (wwwroot/pdf holds the policy PDFs).
+// states, categories; LastUpdateDate, LastReleaseDate; the banners' links) and banners/ beside it, read-only;
+// runtime state (registered users, issued session keys, the last policy number, submitted policies) in
+// state.json under the data folder, whose wwwroot/ is served statically (wwwroot/pdf holds the policy PDFs).
 //
 // Environment: PORTALAPI_DATA (data folder; default <temp>/PortalApi), PORTALAPI_SEED (seed file; default the
 // seed.json copied beside the program), PORTALAPI_CONFIG_DB (the configuration database handed out for sync,
@@ -56,9 +56,10 @@ Agent AgentByCode(string code) =>
 User UserByName(string name) =>
     state.Users.FirstOrDefault(u => string.Equals(u.UserName, name?.Trim(), StringComparison.OrdinalIgnoreCase));
 bool SameText(string a, string b) => string.Equals(a?.Trim(), b?.Trim(), StringComparison.OrdinalIgnoreCase);
-// Agent number (or the agent found by other means), last 4 SSN and date of birth.
-bool Identity(Agent a, string l4ssn, DateTimeOffset dob) =>
-    a != null && a.L4SSN == l4ssn?.Trim() && a.DOB.Date == dob.DateTime.Date;
+// Agent number (or the agent found by other means) and date of birth: sign-up, change password and forgot
+// user name ask no SSN (the app sends "1111" for it), so only Forgot Agent Number checks the last 4 SSN.
+bool Identity(Agent a, DateTimeOffset dob) =>
+    a != null && a.DOB.Date == dob.DateTime.Date;
 string NextPolicyNumber() => "DR" + (++state.LastPolicyNumber).ToString("D7");
 
 var app = builder.Build();
@@ -109,7 +110,7 @@ app.MapPost("/api/Membership/Register", (RegisterRequest r) =>
     lock (gate)
     {
         var a = AgentByCode(r.AgentNumber);
-        if (!Identity(a, r.L4SSN, r.DOB)
+        if (!Identity(a, r.DOB)
             || (!string.IsNullOrWhiteSpace(r.FirstName) && !SameText(a.FirstName, r.FirstName))
             || (!string.IsNullOrWhiteSpace(r.LastName) && !SameText(a.LastName, r.LastName)))
             return Fail("Error: The agent number and date of birth do not match our records.");
@@ -131,7 +132,7 @@ app.MapPost("/api/Membership/ChangePW", (ChangePWRequest r) =>
     lock (gate)
     {
         var a = AgentByCode(r.AgentNumber);
-        if (!Identity(a, r.L4SSN, r.DOB))
+        if (!Identity(a, r.DOB))
             return Fail("Error: The agent number and date of birth do not match our records.");
         var user = state.Users.FirstOrDefault(u => u.AgentCode == a.AgentCode);
         if (user == null)
@@ -153,7 +154,7 @@ app.MapPost("/api/Membership/GetUserName", (RegisterRequest r) =>
     lock (gate)
     {
         var a = AgentByCode(r.AgentNumber);
-        var user = Identity(a, r.L4SSN, r.DOB) ? state.Users.FirstOrDefault(u => u.AgentCode == a.AgentCode) : null;
+        var user = Identity(a, r.DOB) ? state.Users.FirstOrDefault(u => u.AgentCode == a.AgentCode) : null;
         return user == null
             ? Fail("Error: We could not find a registered user for that agent number and date of birth.")
             : new ApiResponse { Success = true, ExceptionMessage = user.UserName };
@@ -162,14 +163,15 @@ app.MapPost("/api/Membership/GetUserName", (RegisterRequest r) =>
 
 app.MapPost("/api/Membership/GetAgentCode", (RegisterRequest r) =>
 {
-    var a = seed.Agents.FirstOrDefault(x => SameText(x.LastName, r.LastName) && Identity(x, r.L4SSN, r.DOB)
+    var a = seed.Agents.FirstOrDefault(x => SameText(x.LastName, r.LastName) && x.L4SSN == r.L4SSN?.Trim() && Identity(x, r.DOB)
                                             && SameText(x.Zip, r.zip) && SameText(x.CompanyCode, r.CompanyCode));
     return a == null
         ? Fail("Error: We could not find an agent matching that information.")
         : new ApiResponse { Success = true, ExceptionMessage = a.AgentCode };
 });
 
-// Banners from the files in banners/: image_type is the file name without its extension.
+// Banners from the files in banners/: image_type is the file name without its extension, image_link the
+// seed's link for that name ("#" for none).
 app.MapGet("/api/Banner/GetBanners", (string company = null) =>
     Directory.Exists(bannerDir)
         ? Directory.GetFiles(bannerDir).Order()
@@ -177,7 +179,7 @@ app.MapGet("/api/Banner/GetBanners", (string company = null) =>
             .Select(f => new BannerResponse
             {
                 Success = true, image_type = Path.GetFileNameWithoutExtension(f), file_image = File.ReadAllBytes(f),
-                image_link = "#", agent_prefix = ""
+                image_link = seed.BannerLinks.GetValueOrDefault(Path.GetFileNameWithoutExtension(f), "#"), agent_prefix = ""
             }).ToList()
         : new List<BannerResponse>());
 
@@ -371,6 +373,7 @@ class Seed
     public DateTime LastUpdateDate { get; set; }
     public DateTime LastReleaseDate { get; set; }
     public List<Agent> Agents { get; set; } = new();
+    public Dictionary<string, string> BannerLinks { get; set; } = new();
 }
 
 class Agent

@@ -32,13 +32,11 @@ namespace MobileAgentPortal.Tests
         }
 
         [Fact]
-        public void LogInIsRefusedWithAWrongPassword()
+        public void ARosterAgentWhoseSsnIsNot1111SignsUpAndAWrongPasswordIsRefused()
         {
-            device.SignUp("01B5678", "1982-11-03", "jlee", "Right1");
-            Assert.Contains("do not match", device.SignUp("01B5678", "1982-11-03", "jlee", "Right1"));
-            device.SignUp("01C9012", "1965-02-28", "cmorgan", "Right2");
+            Assert.Contains("Registration complete", device.SignUp("01B5678", "1982-11-03", "jlee", "Right1"));
 
-            string page = device.LogIn("cmorgan", "Wrong2", "id=\"login\"");
+            string page = device.LogIn("jlee", "Wrong1", "id=\"login\"");
 
             Assert.Contains("The username or password you entered is incorrect", page);
             Assert.Contains("onclick='ChangePW();'", page);

@@ -17,7 +17,7 @@ namespace MobileAgentPortal.Tests
         }
 
         [Fact]
-        public void TheAppStartsOnTheLoginPageWithItsBannerAndAssetsAndLogsWhatThePageSends()
+        public void TheAppStartsOnTheLoginPageWithItsLinkedBannerAndAssetsAndLogsWhatThePageSends()
         {
             string html = device.WaitForPage("id=\"btnLogin\"").Html;
 
@@ -32,6 +32,9 @@ namespace MobileAgentPortal.Tests
                 }
             }
 
+            device.Printed(string.Empty);
+            device.Send("{\"action\":\"openDynamicLink\"}");
+            Assert.Contains("OPEN https://agentportal.example/news/login-banner", device.Printed("login-banner"));
             device.Send("{\"action\":\"LogEvent\",\"text\":\"login page shown\"}");
 
             string log = File.ReadAllText(Path.Combine(device.Personal, DateTime.Now.ToString("yyyyMMdd") + "_drabevoLog.txt"));
