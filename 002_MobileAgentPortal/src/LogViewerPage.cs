@@ -21,9 +21,11 @@ namespace MobileAgentPortal
 
             // The template must contain the "[LogText]" token, or the log text never appears.
             html = html.Replace("[LogText]", logger);
+            // The log shown is also what E-mail Log sends: the renderer mails EmailHtml as a PDF.
             webView = new HybridWebView
             {
                 Html = html,
+                EmailHtml = logger,
                 HorizontalOptions = LayoutOptions.FillAndExpand,
                 VerticalOptions = LayoutOptions.FillAndExpand,
             };

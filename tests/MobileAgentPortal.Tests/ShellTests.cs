@@ -105,6 +105,21 @@ namespace MobileAgentPortal.Tests
             Assert.Empty(Directory.GetFiles(device.Personal, "*_drabevoLog.txt"));
         }
         [Fact]
+        public void TheLogIsEmailedAsAPdfWithNoQuoteOpen()
+        {
+            LogInToMenu("011PRT00", "1961-01-15", "mhale", "Admin6");
+            DRABEVOApp.PolicyXML.Clear();
+            device.Send("{\"action\":\"LogEvent\",\"text\":\"mail check\"}");
+            Tap("View Log", "id=\"logViewer\"");
+            device.Printed(string.Empty);
+
+            device.Send("{\"action\":\"Email\"}");
+
+            string attachment = device.Printed("MAIL").Split("attachments: ")[1].Split(" (")[0];
+            Assert.Contains("mail check", System.Text.Encoding.ASCII.GetString(new iTextSharp.text.pdf.PdfReader(attachment).GetPageContent(1)));
+        }
+
+        [Fact]
         public void ANewReleaseGoesToTheDownloadPage()
         {
             LogInToMenu();

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using Android.Content;
 using Android.Graphics;
 using Android.Graphics.Pdf;
@@ -166,7 +167,7 @@ namespace MobileAgentPortal.Droid
                 wri.Close();
                 stream.Close();  
                 string mySubject = "";
-                mySubject = DRABEVOApp.PolicyXML[0].PolicyControl.AgentName + " - Requested Quote";
+                mySubject = DRABEVOApp.PolicyXML.FirstOrDefault()?.PolicyControl.AgentName + " - Requested Quote";
 
                 if (docs) EmailQuote(gtlpath, mySubject, true);
                 else EmailQuote(gtlpath, mySubject, false);
@@ -183,7 +184,7 @@ namespace MobileAgentPortal.Droid
             {
                 Xamarin.Essentials.EmailMessage message = new Xamarin.Essentials.EmailMessage();
                 string sBody = "";
-                sBody += "<p>Attached please find the quotation you requested from " + DRABEVOApp.PolicyXML[0].PolicyControl.AgentName + "</p>";
+                sBody += "<p>Attached please find the quotation you requested from " + DRABEVOApp.PolicyXML.FirstOrDefault()?.PolicyControl.AgentName + "</p>";
                 message.Body = sBody;
                 message.Subject = subject;
                 message.BodyFormat = Xamarin.Essentials.EmailBodyFormat.Html;
