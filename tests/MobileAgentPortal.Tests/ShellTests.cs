@@ -104,6 +104,7 @@ namespace MobileAgentPortal.Tests
                 Thread.Sleep(20);
             Assert.Empty(Directory.GetFiles(device.Personal, "*_drabevoLog.txt"));
         }
+
         [Fact]
         public void TheLogIsEmailedAsAPdfWithNoQuoteOpen()
         {
