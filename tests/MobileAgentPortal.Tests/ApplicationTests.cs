@@ -151,7 +151,7 @@ namespace MobileAgentPortal.Tests
         [Fact]
         public void TheBankAccountOfABankDraftIsValidatedOnTheFirstPass()
         {
-            RunTo("bankPage");
+            Assert.DoesNotContain("CCType", RunTo("bankPage"));
             Assert.Equal("PAC", Policy.PaymentInfo.PaymentForm);
 
             device.Send("{\"AccountNumber$68\":\"123456789\",\"BankRouting$69\":\"011000016\",\"BankName$70\":\"First Bank\"}");
@@ -163,12 +163,15 @@ namespace MobileAgentPortal.Tests
         }
 
         [Fact]
-        public void ACardPaymentAsksNoBankAccount()
+        public void ACardPaymentAsksTheCardAndNoBankAccount()
         {
             string bank = RunTo("bankPage", new Dictionary<string, string> { ["personalInfo"] = Answers["personalInfo"].Replace("PAC", "CRD") });
 
             Assert.DoesNotContain("BankRouting", bank);
-            device.Send("{}", "id=\"deliveryConsentPage\"");
+            Assert.Contains("CCExpiryDate", bank);
+            device.Send("{\"CCType$81\":\"MC\",\"CCExpiryDate$82\":\"09/29\"}", "id=\"deliveryConsentPage\"");
+            Saved(out string data);
+            Assert.Equal("09/29", (string)JObject.Parse(data)["PaymentInfo"]["CCExpiryDate"]);
         }
 
         [Fact]

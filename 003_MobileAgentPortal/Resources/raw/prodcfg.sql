@@ -148,10 +148,11 @@ INSERT INTO app_screen_sections VALUES
   (7, 'Authorization', 6, 'IN'), (8, 'Delivery Consent', 7, 'IN'), (9, 'Electronic Consent', 8, 'IN'),
   (10, 'Pre-Authorized Premium Payment Plan', 9, 'IN'), (11, 'Verification', 10, 'IN'), (12, 'Thank You', 11, 'IN'),
   (13, 'Membership', 12, 'IN'), (14, 'Citizenship', 13, 'IN'), (15, 'Anti-Money Laundering', 14, 'IN'), (16, 'Confirmation', 15, 'IN'),
-  (17, 'Payment Method', 1, 'IN');
+  (17, 'Payment Method', 1, 'IN'), (18, 'Credit Card Payment Authorization', 9, 'IN');
 INSERT INTO category_screen_sections VALUES
   (1, 10, 1, 1, 0, ''), (2, 10, 2, 2, 0, ''), (3, 10, 8, 1, 0, ''), (4, 10, 9, 1, 0, ''), (5, 10, 10, 1, 0, ''), (6, 10, 11, 1, 0, ''),
-  (7, 10, 12, 1, 0, ''), (8, 10, 13, 1, 0, ''), (9, 10, 14, 1, 0, ''), (10, 10, 15, 1, 0, ''), (11, 10, 16, 1, 0, ''), (12, 10, 17, 3, 0, '');
+  (7, 10, 12, 1, 0, ''), (8, 10, 13, 1, 0, ''), (9, 10, 14, 1, 0, ''), (10, 10, 15, 1, 0, ''), (11, 10, 16, 1, 0, ''), (12, 10, 17, 3, 0, ''),
+  (13, 10, 18, 2, 0, '');
 INSERT INTO app_questions VALUES
   (1, 'FirstName', 'text', 'textbox', 0, 1, 1, 'First Name', 'NameInfoName', 'FirstName'),
   (2, 'MiddleName', 'text', 'textbox', 0, 1, 2, 'Middle Name', 'NameInfoName', 'MiddleName'),
@@ -173,16 +174,19 @@ INSERT INTO app_questions VALUES
   (77, 'Citizenship', 'text', 'textbox', 0, 14, 1, 'Citizenship', 'NameInfoName', 'Citizenship'),
   (78, 'Occupation', 'text', 'textbox', 0, 15, 1, 'Occupation', 'NameInfoName', 'Occupation'),
   (79, 'ConfirmationNote', 'text', 'label', 0, 16, 1, 'Please review the coverage and premium above.', '', ''),
-  (80, 'PaymentForm', 'text', 'select', 0, 17, 1, 'How will the premium be paid?', 'PaymentInfoPayment', 'PaymentForm');
+  (80, 'PaymentForm', 'text', 'select', 0, 17, 1, 'How will the premium be paid?', 'PaymentInfoPayment', 'PaymentForm'),
+  (81, 'CCType', 'text', 'select', 0, 18, 1, 'Card Type', 'PaymentInfoPayment', 'CCType'),
+  (82, 'CCExpiryDate', 'text', 'textbox', 0, 18, 2, 'Expiration Date (MM/YY)', 'PaymentInfoPayment', 'CCExpiryDate');
 INSERT INTO app_question_values (id, question_id, question_value, question_text, fieldval_order) VALUES
-  (1, 71, 'Y', 'I agree', 1), (2, 72, 'Y', 'I agree', 1), (3, 76, 'Y', 'Yes', 1), (4, 80, 'PAC', 'Bank draft', 1), (5, 80, 'CRD', 'Credit card', 2);
+  (1, 71, 'Y', 'I agree', 1), (2, 72, 'Y', 'I agree', 1), (3, 76, 'Y', 'Yes', 1), (4, 80, 'PAC', 'Bank draft', 1), (5, 80, 'CRD', 'Credit card', 2),
+  (6, 81, 'VISA', 'Visa', 1), (7, 81, 'MC', 'MasterCard', 2);
 INSERT INTO category_questions VALUES
   (1, 10, 1, 1, 0, '', 0, '', 1), (2, 10, 2, 2, 0, '', 0, '', 0), (3, 10, 3, 3, 0, '', 0, '', 1), (4, 10, 4, 4, 0, '', 0, '', 1),
   (5, 10, 5, 5, 0, '', 0, '', 1), (6, 10, 6, 6, 0, '', 0, '', 1), (7, 10, 7, 7, 0, '', 0, '', 1), (8, 10, 8, 8, 0, '', 0, '', 1),
   (9, 10, 68, 1, 0, '', 0, '', 1), (10, 10, 69, 2, 0, '', 0, '', 1), (11, 10, 70, 3, 0, '', 0, '', 0), (12, 10, 71, 1, 0, '', 0, '', 1),
   (13, 10, 72, 1, 0, '', 0, '', 1), (14, 10, 73, 2, 0, '', 0, '', 1), (15, 10, 74, 1, 0, '', 0, '', 0), (16, 10, 75, 1, 0, '', 0, '', 0),
   (17, 10, 76, 1, 0, '', 0, '', 0), (18, 10, 77, 1, 0, '', 0, '', 0), (19, 10, 78, 1, 0, '', 0, '', 0), (20, 10, 79, 1, 0, '', 0, '', 0),
-  (21, 10, 80, 1, 0, '', 0, '', 1);
+  (21, 10, 80, 1, 0, '', 0, '', 1), (22, 10, 81, 1, 0, '', 0, '', 1), (23, 10, 82, 2, 0, '', 0, '', 1);
 
 -- product questions (product_id = products.id 101, state '@@'): health, replacement, disclosure, authorization, outline of coverage
 CREATE TABLE health_questions (id integer, question_text varchar, control_type varchar, section_id integer, font_size varchar,
