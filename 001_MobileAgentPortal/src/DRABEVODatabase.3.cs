@@ -247,9 +247,9 @@ namespace MobileAgentPortal
 			else
 			{
 				// When the direct lookup finds nothing, the area is widened through GetAreaRange
-				// and the same SQL is run again. When zip was 0, this reuses the statement built
-				// for the no-area case, but with five arguments where that statement took four.
+				// and the area statement is run with the widened area.
 				zip = GetAreaRange(Convert.ToInt32(zip), SegmentIdForModifier, state, seq, "", rate_table, true);
+				variance_sql = Queries.Quote_Option5_SQL_SegType_AreaID(rate_table, filter);//	MF	Modifiers
 				variance_return = _db.Execute<StringData>(variance_sql, SegmentIdForModifier, "MF", state, zip, seq).ToList();
 			}
 
