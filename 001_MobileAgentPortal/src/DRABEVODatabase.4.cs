@@ -31,7 +31,7 @@ namespace MobileAgentPortal
             timestampInt = (policy.PolicyControl.IssuedDate.Year * 10000) + (policy.PolicyControl.IssuedDate.Month * 100) + (policy.PolicyControl.IssuedDate.Day);
             // Medicare supplement products (MSG/MSC) round the age half away from zero, so 64.5
             // becomes 65; all other products floor it, so 64.9 becomes 64. Indexing db[0] below
-            // assumes the query returned at least one row.
+            // is done only when the query returned at least one row.
             List<PCOMP_GWCMPAUX> db = _db.Execute<PCOMP_GWCMPAUX>(Queries.pcomp_gwcmpaux_sql(), new object[] { product, state, product, product, state, timestampInt, product, state, timestampInt, state,
                 (product.StartsWith("MSG") || product.StartsWith("MSC")) ? Math.Round(age, 0, MidpointRounding.AwayFromZero) : Math.Floor(age), timestampInt }).ToList();
 
@@ -39,7 +39,7 @@ namespace MobileAgentPortal
             // only removes adjacent duplicates, so it relies on the query returning rows grouped
             // by component.
             List<PCOMP_GWCMPAUX> dups = new List<PCOMP_GWCMPAUX>();
-            int curcomp = db[0].COMPONENT_NUMBER;
+            int curcomp = db.Count > 0 ? db[0].COMPONENT_NUMBER : 0;
             for (int i = 1; i < db.Count(); i++)
             {
                 if (db[i].COMPONENT_NUMBER == curcomp)
@@ -138,7 +138,7 @@ namespace MobileAgentPortal
                     // prefix plus the first rider pair whose rider is present in db. For example,
                     // with only NHPLUS3 present, "6 MONTHS/MACHGEM3:250;NHPLUS3:100" becomes "6
                     // MONTHS/NHPLUS3:100". If no rider matches, the value stays unchanged.
-                    if (add_ben_value.Contains(";") && add_ben_value.Contains("/"))
+                    if (add_ben_value != null && add_ben_value.Contains(";") && add_ben_value.Contains("/"))
                     {
                         string[] parts = add_ben_value.Split('/');
                         string temp_add_ben_value = string.Empty;
@@ -325,7 +325,7 @@ namespace MobileAgentPortal
 
                     // MinimumAmountLabel is also added to benefits for products listed in its
                     // comma-separated exclusions, with a single-space display condition.
-                    if (qq.question_name == "MinimumAmountLabel" && qq.product_code_exclusions != "" && qq.product_code_exclusions.Length > 0 && qq.product_code_exclusions.Split(',').Contains(product))
+                    if (qq.question_name == "MinimumAmountLabel" && !string.IsNullOrEmpty(qq.product_code_exclusions) && qq.product_code_exclusions.Length > 0 && qq.product_code_exclusions.Split(',').Contains(product))
                     {
                         newObj["display_condition"] = " ";
                         benefits.Add(newObj);
@@ -547,8 +547,8 @@ namespace MobileAgentPortal
                         copyGroup.Add(newto);
                     }
                 }
-                // This runs once per display-name group but walks every copy collected so far.
-                // Later groups can therefore add earlier copies to updatedList again.
+                // This runs once per display-name group and walks the copies collected for that
+                // group; the collection is cleared afterwards.
                 foreach (var cltn in removeFromOriginal)
                 {
                     foreach (var ctlt in copyforsOrderedByName.Keys)
@@ -562,6 +562,7 @@ namespace MobileAgentPortal
                         }
                     }
                 }
+                copyforsOrderedByName.Clear();
             }
 
             // Only rows of this product are removed, and the match is on "Copy for=", while the
