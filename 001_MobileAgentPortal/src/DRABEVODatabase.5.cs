@@ -22,7 +22,7 @@ namespace MobileAgentPortal
 				TypeNameHandling = TypeNameHandling.Objects // Keeps the reference where the object came from
 			};
 			string json = JsonConvert.SerializeObject(savedObj, settings);
-			returnedObj = JsonConvert.DeserializeObject<List<T>>(json);
+			returnedObj = JsonConvert.DeserializeObject<List<T>>(json, settings);
 			return returnedObj;
 		}
 
@@ -328,9 +328,9 @@ namespace MobileAgentPortal
 									_issue_mim_amt = _issue_mim_amt * base_val_unit;
 									_issue_max_amt = _issue_max_amt * base_val_unit;
 								}
-								// The step is VALUE_OF_BEN_UNIT. If it is 0 or negative, the loop
-								// never ends.
-								for (i = _issue_mim_amt; i <= _issue_max_amt; i += (int)benf.VALUE_OF_BEN_UNIT)
+								// The step is VALUE_OF_BEN_UNIT. If it is 0 or negative, no
+								// choices are built.
+								for (i = _issue_mim_amt; (int)benf.VALUE_OF_BEN_UNIT > 0 && i <= _issue_max_amt; i += (int)benf.VALUE_OF_BEN_UNIT)
 								{
 									var jo1 = JObject.FromObject(jo);
 									jo1["question_value"] = i / base_val_unit;
