@@ -716,8 +716,8 @@ namespace MobileAgentPortal
                 }
                 else
                 {
-                    // On update, Add throws if the JSON already holds an id.
-                    jsonAppObj.Add("id", item.id);
+                    // On update, the id is set in the JSON, replacing any id already there.
+                    jsonAppObj["id"] = item.id;
                     item.data = Crypto.Encrypt(jsonAppObj.ToString(), key);
                     _db.Update(item);
                     return item.id;
