@@ -108,16 +108,17 @@ namespace MobileAgentPortal
             {
                 try
                 {
-                    string data = Crypto.Encrypt(Crypto.Decrypt(sp.data, oldKey), newKey);
+                    string data = Crypto.Encrypt(Crypto.Decrypt(sp.data, string.IsNullOrEmpty(sp.Key) ? oldKey : sp.Key), newKey);
                     sp.data = data;
                 }
                 catch(Exception ex)
                 {
-                    // If decryption with oldKey throws, the stored text is treated as plaintext
-                    // and encrypted with newKey as it stands.
+                    // If decryption with the row's Key (or oldKey when it has none) throws, the
+                    // stored text is treated as plaintext and encrypted with newKey as it stands.
                     string data = Crypto.Encrypt(sp.data, newKey);
                     sp.data = data;
                 }
+                sp.Key = newKey;
 
                 _db.Update(sp);
             }
@@ -126,12 +127,13 @@ namespace MobileAgentPortal
             {
                 try
                 {
-                    string data = Crypto.Encrypt(Crypto.Decrypt(sq.data, oldKey), newKey);
+                    string data = Crypto.Encrypt(Crypto.Decrypt(sq.data, string.IsNullOrEmpty(sq.Key) ? oldKey : sq.Key), newKey);
                     sq.data  = data;
                 }catch
                 {
                     sq.data = Crypto.Encrypt(sq.data, newKey);
                 }
+                sq.Key = newKey;
 
                 _db.Update(sq);
             }
@@ -718,6 +720,7 @@ namespace MobileAgentPortal
                         l = _db.Execute<StringData>(cmd, new object[] { codecheck, seq, gender, "@@" }).ToList();
                     }
 
+                    partBrate = 0;
                     if (l.Count > 0)
                     {
                         partBrate = Convert.ToDecimal(l[0].data);
@@ -1034,7 +1037,7 @@ namespace MobileAgentPortal
             }
             else
             {
-                if (GetAreaRange(Convert.ToInt32(zip), product, state, seq, gender, rate_table) > 0)
+                if (GetAreaRange(Convert.ToInt32(zip.Substring(0, 5)), product, state, seq, gender, rate_table) > 0)
                 {
                     return true;
                 }
