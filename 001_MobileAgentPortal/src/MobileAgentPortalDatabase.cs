@@ -419,7 +419,7 @@ namespace MobileAgentPortal
                 }
 
                 //have a list with repeating number values
-                returnValue = BinarySearch1Item(new List<int>() { [0] = list[beginValue] }, item);
+                returnValue = BinarySearch1Item(new List<int>() { list[beginValue] }, item);
             }
 
             else
@@ -644,13 +644,11 @@ namespace MobileAgentPortal
 
 
         /// <summary>
-        /// Including question_value in the hash means questions that Equals treats as equal can
-        /// hash differently, so hash-based comparisons may keep both.
+        /// The hash uses only section_id and id, so questions that Equals treats as equal hash
+        /// the same.
         /// </summary>
         public int GetHashCode(PageQuestions p)
         {
-            if (p.question_value != null)
-                return (p.section_id + p.id + p.question_value.GetHashCode());
             return (p.section_id + p.id);
         }
     }
