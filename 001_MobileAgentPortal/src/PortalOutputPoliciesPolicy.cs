@@ -403,7 +403,7 @@ namespace MobileAgentPortal
          {
             if (this.BenefitInfoForSpouse != null)
             {
-               if (this.BenefitInfoForInsured.Any(b => (b.ProductId.StartsWith("GRHBB") == true
+               if (this.BenefitInfoForSpouse.Any(b => (b.ProductId.StartsWith("GRHBB") == true
                                                    || b.ProductId.StartsWith("GRRHS") == true
                                                    || b.ProductId.StartsWith("GRHAS") == true
                                                    || b.ProductId.StartsWith("GAHAS") == true
