@@ -576,7 +576,7 @@ namespace MobileAgentPortal
                 return output.ToString();
             }
 
-            output.Append("SELECT rtrim(SEGT_ID)  as data FROM PSUBSSEG WHERE rtrim(COVERAGE_ID) = ? AND (TYPE_FIELD = ? OR TYPE_FIELD = '')  AND SEQ = ?  AND rtrim(SEGT_ID) != 'BASE' AND  Convert(varchar(10),substr(Convert(varchar(8),ISSUE_DATE),1,4) + '-' + substring(Convert(varchar(8),ISSUE_DATE),5,2) + '-' +  substring(Convert(varchar(8),ISSUE_DATE),7,2)) <= GetDate()");
+            output.Append("SELECT rtrim(SEGT_ID)  as data FROM PSUBSSEG WHERE rtrim(COVERAGE_ID) = ? AND (TYPE_FIELD = ? OR TYPE_FIELD = '')  AND SEQ = ?  AND rtrim(SEGT_ID) != 'BASE' AND  Convert(varchar(10),substring(Convert(varchar(8),ISSUE_DATE),1,4) + '-' + substring(Convert(varchar(8),ISSUE_DATE),5,2) + '-' +  substring(Convert(varchar(8),ISSUE_DATE),7,2)) <= GetDate()");
             return output.ToString();
         }
 
@@ -682,7 +682,7 @@ namespace MobileAgentPortal
 
         public static string state_gi_rules_SQL()
         {
-            return "SELECT state_id, gi_pref_require_nonSmoker, gi_pref_require_validWeight, allow_skip_smoker_q, allow_skip_weight_q FROM gi_info_by_state WHERE state_id IN (SELECT id FROM states WHERE state_cd = '?' ) ORDER BY id";
+            return "SELECT state_id, gi_pref_require_nonSmoker, gi_pref_require_validWeight, allow_skip_smoker_q, allow_skip_weight_q FROM gi_info_by_state WHERE state_id IN (SELECT id FROM states WHERE state_cd = ? ) ORDER BY id";
         }
 
         public static string baseplanrate_SQL(string rate_table)
@@ -1050,7 +1050,7 @@ namespace MobileAgentPortal
         public static string SelectCoverageId_SQL()
         {
             if (isSqliteContext)
-                return " SELECT  trim(p1.COVERAGE_ID) as data FROM PCOMP_GWCMPAUX p1 WHERE p1.PRODUCT_ID = ? AND strftime('%Y-%m-%d', p1.end_date) >  date('now') AND p1.COMPONENT_NUMBER = 1 AND p1.STATE_EXCLUSION = 'N'  AND (p1.ISSUE_STATE = ? OR (p1.ISSUE_STATE = '@@' AND NOT EXISTS ( SELECT  COVERAGE_ID FROM PCOMP_GWCMPAUX p2 WHERE p2.PRODUCT_ID = ? AND p2.ISSUE_STATE = ? AND strftime('%Y-%m-%d', p2.end_date) >  date('now') AND p2.COMPONENT_NUMBER = 1 AND p2.STATE_EXCLUSION = 'N'))) ";
+                return " SELECT  trim(p1.COVERAGE_ID) as data FROM PCOMP_GWCMPAUX p1 WHERE p1.PRODUCT_ID = ? AND p1.end_date > CAST(strftime('%Y%m%d', 'now', 'localtime') AS INTEGER) AND p1.COMPONENT_NUMBER = 1 AND p1.STATE_EXCLUSION = 'N'  AND (p1.ISSUE_STATE = ? OR (p1.ISSUE_STATE = '@@' AND NOT EXISTS ( SELECT  COVERAGE_ID FROM PCOMP_GWCMPAUX p2 WHERE p2.PRODUCT_ID = ? AND p2.ISSUE_STATE = ? AND p2.end_date > CAST(strftime('%Y%m%d', 'now', 'localtime') AS INTEGER) AND p2.COMPONENT_NUMBER = 1 AND p2.STATE_EXCLUSION = 'N'))) ";
             return " SELECT  rtrim(p1.COVERAGE_ID) as data FROM PCOMP_GWCMPAUX p1 WHERE p1.PRODUCT_ID = ? AND Convert(Varchar(10), p1.end_date,120) > GetDate() AND p1.COMPONENT_NUMBER = 1 AND p1.STATE_EXCLUSION = 'N'  AND (p1.ISSUE_STATE = ? OR (p1.ISSUE_STATE = '@@' AND NOT EXISTS ( SELECT  COVERAGE_ID FROM PCOMP_GWCMPAUX p2 WHERE p2.PRODUCT_ID = ? AND p2.ISSUE_STATE = ? AND Convert(Varchar(10), p2.end_date,120) > GetDate() AND p2.COMPONENT_NUMBER = 1 AND p2.STATE_EXCLUSION = 'N'))) ";
         }
 
@@ -1313,7 +1313,7 @@ namespace MobileAgentPortal
             string queryOutput = string.Empty;
             if (isSqliteContext)
             {
-                queryOutput = "SELECT substr(REPLACE(REDEFINE_AREA, CHAR(0) COLLATE Latin1_General_BIN,' ' COLLATE Latin1_General_BIN),507,11) AS data  FROM PCONT WHERE COVERAGE_ID = ? And RECORD_TYPE = 'C'  order by mod_date desc ";
+                queryOutput = "SELECT substr(REPLACE(REDEFINE_AREA, CHAR(0),' '),507,11) AS data  FROM PCONT WHERE COVERAGE_ID = ? And RECORD_TYPE = 'C'  order by mod_date desc ";
             }
             else
             {
