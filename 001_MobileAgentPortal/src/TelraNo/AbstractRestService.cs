@@ -350,9 +350,8 @@ namespace TelraNo
             {
                 Task<HttpResponseMessage> getItemsTask = client.GetAsync(TEST_URL);
 
-                // Whichever task finishes first ends this wait. The request keeps running after a
-                // timeout, and the await below still observes it, so a slow but successful reply
-                // still costs the full response time.
+                // Whichever task finishes first ends this wait. After a timeout the method returns
+                // at once, and disposing the client abandons the pending request.
                 await Task.WhenAny(new Task[] { timeoutTask, getItemsTask }); // Wait until either task has completed.
                 // A timeout marks the service offline, and nothing later sets isLive back to true.
                 // Only exactly 200 counts as live; any other status, including other 2xx codes, or
@@ -360,6 +359,7 @@ namespace TelraNo
                 if (timeoutTask.IsCompleted)
                 {
                     isLive = false; // Timeout task completed before http task.
+                    return isLive;
                 }
 
                 try
@@ -523,9 +523,8 @@ namespace TelraNo
                 GetConventionResponse request = new GetConventionResponse();
 
                 var content = new StringContent(JsonConvert.SerializeObject(request), Encoding.UTF8, "application/json");
-                // This call targets a fixed localhost port rather than TEST_URL, and any
-                // non-success status throws.
-                client.BaseAddress = new Uri("http://localhost:52911");
+                // This call targets TEST_URL, and any non-success status throws.
+                client.BaseAddress = new Uri(TEST_URL);
                 UpdateServerCertificateValidationCallback();
 
                 var apiResponse = await client.GetAsync("/api/Banner/ReadFile");
