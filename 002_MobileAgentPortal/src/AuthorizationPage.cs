@@ -91,6 +91,7 @@ namespace MobileAgentPortal
                 {
                     // Each distinct display condition is computed once and reused for every
                     // question that shares it.
+                    authorization_Question_Details[i].auth_question_display_condition = authorization_Question_Details[i].auth_question_display_condition == null ? string.Empty : authorization_Question_Details[i].auth_question_display_condition;
                     if (!alreadyComputedConditions.ContainsKey(authorization_Question_Details[i].auth_question_display_condition))
                     {
                         alreadyComputedConditions.Add(authorization_Question_Details[i].auth_question_display_condition, Validator.ComputeCondition(authorization_Question_Details[i].auth_question_display_condition, true, DRABEVOApp.PolicyXML[0], screen.prod_code));
@@ -128,9 +129,9 @@ namespace MobileAgentPortal
             PolicyXMLHelper.PopulateResponse(authorization_Question_Details.ToList<IQuestions>(), screen, DRABEVOApp.PolicyXML[0]);
             if (DRABEVOApp.PolicyXML[0].PolicySource != "UWP")
             {
-                // mapping_field is dereferenced here without a null check; vvscript ends up
+                // Rows with a null mapping_field are skipped; vvscript ends up
                 // reflecting only the last signature row.
-                var ApplicationSignatures = authorization_Question_Details.ToList().Where(o => o.mapping_field.Contains("SignatureTextBox"));
+                var ApplicationSignatures = authorization_Question_Details.ToList().Where(o => o.mapping_field != null && o.mapping_field.Contains("SignatureTextBox"));
                 foreach (var signature in ApplicationSignatures)
                 {
                     if (signature.xml_response == "")
@@ -143,7 +144,7 @@ namespace MobileAgentPortal
                     {
                         // Once a signature textbox has a response, every field ending in
                         // "Signature" is hidden.
-                        foreach (var sig in authorization_Question_Details.ToList().Where(o => o.mapping_field.EndsWith("Signature")))
+                        foreach (var sig in authorization_Question_Details.ToList().Where(o => o.mapping_field != null && o.mapping_field.EndsWith("Signature")))
                         {
                             sig.isVisible = false;
                         }
@@ -162,7 +163,7 @@ namespace MobileAgentPortal
             // last name.
             if (!DRABEVOApp.PolicyXML[0].NameInfo.Any(n => n.NameType == "PO" && (n.FirstName + n.LastName != "")))
             {
-                var ApplicationSignatures = authorization_Question_Details.ToList().Where(o => o.mapping_field.StartsWith("OwnerSignature") || o.mapping_field.StartsWith("Applicant3Signature") || o.question_text != null && o.question_text.StartsWith("Title of Officer signing as owner"));
+                var ApplicationSignatures = authorization_Question_Details.ToList().Where(o => (o.mapping_field != null && (o.mapping_field.StartsWith("OwnerSignature") || o.mapping_field.StartsWith("Applicant3Signature"))) || o.question_text != null && o.question_text.StartsWith("Title of Officer signing as owner"));
                 foreach (var signature in ApplicationSignatures)
                 {
                     signature.isVisible = false;
@@ -186,9 +187,9 @@ namespace MobileAgentPortal
 
             if (DRABEVOApp.ApplicationName == "BRIVOLIO")
             {
-                // Reading Properties by key throws KeyNotFoundException if "FormNumber" was never
-                // set, not just when it is null.
-                if (Xamarin.Forms.Application.Current.Properties["FormNumber"] != null)
+                // A "FormNumber" entry that was never set, or is null, falls back to an empty
+                // form number.
+                if (Xamarin.Forms.Application.Current.Properties.ContainsKey("FormNumber") && Xamarin.Forms.Application.Current.Properties["FormNumber"] != null)
                     clientSideScript = clientSideScript.Replace("GetFormNumber()", Xamarin.Forms.Application.Current.Properties["FormNumber"].ToString());
                 else
                     clientSideScript = clientSideScript.Replace("GetFormNumber()", "");
