@@ -79,6 +79,7 @@ namespace MobileAgentPortal
                     {
                         // Display conditions are cached by their text, so identical conditions are
                         // evaluated once per call.
+                        result_Query[j].auth_question_display_condition = (result_Query[j].auth_question_display_condition == null) ? string.Empty : result_Query[j].auth_question_display_condition;
                         if (!computedConditions.ContainsKey(result_Query[j].auth_question_display_condition))
                         {
                             computedConditions.Add(result_Query[j].auth_question_display_condition, Validate.ComputeCondition(result_Query[j].auth_question_display_condition, true, policyXML, NavigationScreen.prod_code));
