@@ -53,7 +53,7 @@ namespace MobileAgentPortal
                 {
                     // Every row must have a non-null mapping_field from here on, or these filters
                     // throw.
-                    result_Query = result_Query.Where(o => (!o.mapping_field.EndsWith("SignatureTextBox") && !o.mapping_field.Contains("Owner"))).ToList();
+                    result_Query = result_Query.Where(o => (o.mapping_field.EndsWith("SignatureTextBox") && o.mapping_field.Contains("Owner")) || (!o.mapping_field.EndsWith("SignatureTextBox") && !o.mapping_field.Contains("Owner"))).ToList();
                     if (DRABEVOApp.PolicyXML[0].PolicyControl.OwnerSignature != "")
                         result_Query.RemoveAll(o => o.mapping_field.EndsWith("SignatureTextBox") && o.mapping_field.Contains("Owner"));
 
