@@ -1,6 +1,7 @@
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;
+using System.Net;
 using Xamarin.Forms;
 
 namespace MobileAgentPortal
@@ -17,7 +18,7 @@ namespace MobileAgentPortal
             // Loads the log for the given date and the current agent code, then turns line breaks
             // into HTML breaks so the text keeps its lines in the web view.
             string logger = DependencyService.Get<IGTLLogger>().GetLogText(logDT, DRABEVOApp.AgentInfo.AgentCode);
-            logger = logger.Replace(Environment.NewLine, "<br>");
+            logger = WebUtility.HtmlEncode(logger).Replace(Environment.NewLine, "<br>");
 
             // The template must contain the "[LogText]" token, or the log text never appears.
             html = html.Replace("[LogText]", logger);
