@@ -22,7 +22,14 @@ namespace MobileAgentPortal
 
         public LoginPage(string html)
         {
-            setPage(html);
+            setPage(html).ContinueWith(t =>
+            {
+                string errHtml = new Config().GetHtml("error").Replace("%ErrorMess%", t.Exception.GetBaseException().Message);
+                Device.BeginInvokeOnMainThread(() =>
+                {
+                    Navigation.PushAsync(new ErrorPage(errHtml));
+                });
+            }, TaskContinuationOptions.OnlyOnFaulted);
         }
 
         protected async Task setPage(string html)
@@ -48,7 +55,7 @@ namespace MobileAgentPortal
                             }
                             else if (Device.RuntimePlatform == "iOS")       // version numbers are compared for iOS
                             {
-                                if (Convert.ToDouble(latestVersion) > Convert.ToDouble(runningVersion)) { newVersion = false; }
+                                if (new Version(latestVersion.Contains(".") ? latestVersion : latestVersion + ".0") > new Version(runningVersion.Contains(".") ? runningVersion : runningVersion + ".0")) { newVersion = false; }
                             }
                             else
                             {
