@@ -71,12 +71,9 @@ namespace MobileAgentPortal
                 index++;
             }
 
-            // Fetched a second time, so the visibility and requirement flags set in the loop above
-            // are not carried into this array.
-            var outlineCoverage = DRABEVOApp.Database.GetOOCData(
-                Convert.ToInt16(nextScreen.product_id)
-                , nextScreen.state
-            ).ToArray();
+            // The same question objects are reused, so the visibility and requirement flags set in
+            // the loop above are carried into this array.
+            var outlineCoverage = questions.ToArray();
 
             var policyByProduct = PolicyXMLHelper.GetPolicyByProduct(nextScreen.prod_code, DRABEVOApp.PolicyXML[0]);
 
