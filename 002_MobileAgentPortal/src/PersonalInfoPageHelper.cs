@@ -636,7 +636,7 @@ namespace MobileAgentPortal
             }
 
 
-            screensJSON= JsonConvert.SerializeObject(AppQues, Formatting.None);
+            screensJSON= JsonConvert.SerializeObject(AppQues, Formatting.None, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml });
             ScreenQuestions = AppQues.ToList<IQuestions>();
             string statedata = JsonConvert.SerializeObject(DRABEVOApp.Database.GetStates().ToArray(), Formatting.None);
 
@@ -654,10 +654,9 @@ namespace MobileAgentPortal
 
             if (DRABEVOApp.ApplicationName== "BRIVOLIO")
             {
-                // This throws when the FormNumber key is missing from
-                // Application.Current.Properties. The null check only covers a key that is present
-                // with a null value.
-                screenHtmltext = Xamarin.Forms.Application.Current.Properties["FormNumber"] != null ? screenHtmltext.Replace("GetFormNumber()", Xamarin.Forms.Application.Current.Properties["FormNumber"].ToString()) : screenHtmltext.Replace("GetFormNumber()", "");
+                // A "FormNumber" entry that was never set, or is null, falls back to an empty
+                // form number.
+                screenHtmltext = Xamarin.Forms.Application.Current.Properties.ContainsKey("FormNumber") && Xamarin.Forms.Application.Current.Properties["FormNumber"] != null ? screenHtmltext.Replace("GetFormNumber()", Xamarin.Forms.Application.Current.Properties["FormNumber"].ToString()) : screenHtmltext.Replace("GetFormNumber()", "");
             }
             //ehealth only for these agents
             string agentlist = "0116EH|011ipad2|011BB123|011CC123|011MOD19|011MODJJ|011MODLL";
