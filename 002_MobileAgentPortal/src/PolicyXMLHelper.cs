@@ -1065,7 +1065,7 @@ namespace MobileAgentPortal
                 // save response
                 if (!policyNumbers.ToUpper().Contains("ERROR"))
                 {
-                    ProcessSuccessfulPolicy(sp, policyNumbers, dbSavedData.GetKey(keyvalue), agentcode, dbSavedData, showLastPage);
+                    ProcessSuccessfulPolicy(sp, policyNumbers, keyvalue, agentcode, dbSavedData, showLastPage);
                 }
                 else
                 {
@@ -1073,7 +1073,7 @@ namespace MobileAgentPortal
                     {
                         if (policyNumbers.ToUpper().Contains("PROCESSSUBMITPOLICIESASYNC"))
                         {
-                            PolicyXMLHelper.ProcessSuccessfulPolicy(sp, "Policy Submitted", dbSavedData.GetKey(keyvalue), agentcode, dbSavedData, showLastPage);
+                            PolicyXMLHelper.ProcessSuccessfulPolicy(sp, "Policy Submitted", keyvalue, agentcode, dbSavedData, showLastPage);
                         }
                         else
                         {
@@ -1149,12 +1149,13 @@ namespace MobileAgentPortal
                 if (Queries.isSqliteContext)
                 {
                     policyNumbers = await restService.ProcessSubmitPoliciesAsync(sp.data, agentInfo.AgentID, "<SUBMISSION_SERVICE_KEY>");
-                    // A blank reply is only logged; it contains no "ERROR", so the caller goes on
-                    // to store it as a success.
+                    // A blank reply is logged and returned as an error string, so the caller does
+                    // not store it as a success.
                     if (policyNumbers.Trim() == "")
                     {
                         var err = "SubmitPolicyToWS - submission ws returned blank string. Should contain either 'error' or policy number";
                         DRABEVOApp.LogMessage(Constants.LogMsgType.PolicySubmission, err, agentInfo.AgentCode);
+                        policyNumbers = "error - " + err;
                     }
                 }
                 else
