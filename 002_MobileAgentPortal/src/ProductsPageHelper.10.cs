@@ -334,7 +334,7 @@ namespace MobileAgentPortal
                                         // trimmed coverage id sets the amount. Only the first
                                         // benefit_add_value_amounts row is consulted.
                                         string tmpval = ben_add_values[0].benefit_code_to_set.Split('/').ToList().Where(p => p.StartsWith(benPCOMP.COVERAGE_ID.Trim() + ":")).FirstOrDefault();
-                                        if (tmpval.Length > 1)
+                                        if (tmpval != null && tmpval.Length > 1)
                                         {
                                             childes = (int)Convert.ToInt32(tmpval.Split(':')[1]);
                                         }
