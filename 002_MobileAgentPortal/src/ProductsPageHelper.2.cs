@@ -319,9 +319,9 @@ namespace MobileAgentPortal
                 // increase-benefit amount overrides it. If a parse fails, benefit_amt becomes 0.
                 long.TryParse(jObject["fld" + coverageid.Replace("KD_", "")]?.ToString(),out benefit_amt);
 
-                // A missing field yields null, which is not "", so the TryParse below also runs
-                // then and resets benefit_amt to 0.
-                if(jObject["fldIBAmount" + coverageid.Replace("KD_", "")]?.ToString() != "")
+                // A missing field yields null and is skipped like an empty one, so benefit_amt
+                // keeps the base amount then.
+                if(!string.IsNullOrEmpty(jObject["fldIBAmount" + coverageid.Replace("KD_", "")]?.ToString()))
                 {
                     long.TryParse(jObject["fldIBAmount" + coverageid.Replace("KD_", "")]?.ToString(), out benefit_amt);
                 }
@@ -341,7 +341,7 @@ namespace MobileAgentPortal
                         benefit_amt = output;
                     }
                 }
-                if (benefit_amt == 0 && selectedModalBenefitValue.Contains(":"))
+                if (benefit_amt == 0 && selectedModalBenefitValue?.Contains(":") == true)
                 {
                     // For example "Plan:$5000" gives 5000. A non-numeric part throws, and the
                     // exception is logged by the outer catch.
@@ -544,7 +544,7 @@ namespace MobileAgentPortal
                     if (!amtlbl.Contains("_spouse") && policy_add_ben.Spouse == "True" && categoryInfoForSpouse.Count() > 0)
                     {
                         spouseTotal = AddSpouseRiderTotal(jObject, policyXML, dbData, benefitsList);
-                        PortalOutputPolicyBenefitInfoBenefit spouseRider = policy_add_ben.BenefitInfoForSpouse.Where(p => p.ProductId.Replace("_spouse", "") == prodid).FirstOrDefault();
+                        PortalOutputPolicyBenefitInfoBenefit spouseRider = policy_add_ben.BenefitInfoForSpouse?.Where(p => p.ProductId.Replace("_spouse", "") == prodid).FirstOrDefault();
                         if (spouseRider != null)
                             premiumAmount += spouseRider.Premium;
                     }
