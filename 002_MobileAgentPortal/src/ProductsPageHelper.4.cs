@@ -302,9 +302,9 @@ namespace MobileAgentPortal
                         for (int i = 0; i < indexes.Count; i++)
                         {
                             // Indexes were recorded before any removal, so after the first
-                            // RemoveAt each later index is lowered by one to follow the shifted
-                            // list.
-                            if (i != 0) { indexes[i]--; }
+                            // RemoveAt each later index is lowered by the number already removed
+                            // to follow the shifted list.
+                            indexes[i] -= i;
                             exist.RemoveAt(indexes[i]);
                         }
                     }
@@ -356,7 +356,7 @@ namespace MobileAgentPortal
                     {
                         for (int i = 0; i < indexes.Count; i++)
                         {
-                            if (i != 0) { indexes[i]--; }
+                            indexes[i] -= i;
                             lstBenInfo.RemoveAt(indexes[i]);
                         }
                     }
@@ -493,7 +493,7 @@ namespace MobileAgentPortal
                             if ((policyXML.PolicyControl.IssuedDate - System.DateTime.Now.Date).Days > 93 && (policyXML.PolicyControl.IssuedDate - System.DateTime.Now.Date).Days <= 184)
                             {
                                 Medsup = dbData.GetMedSupProductsByStateAgeFutureEffDate(policyXML.PolicyControl.IssueState, policyXML.NameInfo[1].IssueAge, policyXML.NameInfo[1].AppAge,
-                                    (policyXML.PolicyControl.IssuedDate.Month == policyXML.NameInfo[0].BirthDate.Value.Month && policyXML.PolicyControl.IssuedDate.Day < policyXML.NameInfo[0].BirthDate.Value.Day) ? true : false).ToArray();
+                                    (policyXML.PolicyControl.IssuedDate.Month == policyXML.NameInfo[1].BirthDate.Value.Month && policyXML.PolicyControl.IssuedDate.Day < policyXML.NameInfo[1].BirthDate.Value.Day) ? true : false).ToArray();
                             }
                             else
                             {
@@ -507,7 +507,7 @@ namespace MobileAgentPortal
                                 // A second applicant born in 1955 who has no matching plan row
                                 // loses the "spouse" entry, and the benefit JSON is rebuilt so the
                                 // page does not offer the second-applicant section.
-                                if (policyXML.NameInfo[1].BirthDate >= Convert.ToDateTime("01/01/1955") && policyXML.NameInfo[1].BirthDate <= Convert.ToDateTime("12/31/1955"))
+                                if (policyXML.NameInfo[1].BirthDate >= new DateTime(1955, 1, 1) && policyXML.NameInfo[1].BirthDate <= new DateTime(1955, 12, 31))
                                 {
                                     errorMsg = "Due to MACRA guidelines, the second applicant does not qualify for the selected plan.  Please create a separate quote for the second applicant in which the appropriate plans will be displayed.";
                                     int result = benefitsList.FindIndex(b => ((object)b["id"]).ToString().ToLower().Equals("spouse"));
@@ -522,7 +522,7 @@ namespace MobileAgentPortal
                             }
                             else
                             {
-                                if (policyXML.NameInfo[1].BirthDate >= Convert.ToDateTime("01/01/1955") && policyXML.NameInfo[1].BirthDate <= Convert.ToDateTime("12/31/1955"))
+                                if (policyXML.NameInfo[1].BirthDate >= new DateTime(1955, 1, 1) && policyXML.NameInfo[1].BirthDate <= new DateTime(1955, 12, 31))
                                 {
                                     var configConst = dbData.GetConfigConstants("MACRA");
                                     if (configConst != null)
