@@ -172,7 +172,7 @@ namespace MobileAgentPortal
                                                                                                             || tv1.ACTION_IND == DRABEVODatabase.PCOMP_Action.NHB.ToString())
 
                                                                                                             && (policy.BenefitInfoForInsured.Select(tv => tv.ProductId).Contains(tv1.COVERAGE_ID)
-                                                                                                            || policy.BenefitInfoForSpouse.Select(tv => tv.ProductId).Contains(tv1.COVERAGE_ID))).ToList ();
+                                                                                                            || policy.BenefitInfoForSpouse?.Select(tv => tv.ProductId).Contains(tv1.COVERAGE_ID) == true)).ToList ();
 
 		        foreach (var pcomp in pcomps) {
 					// CONTROL_TYPE is read as space-separated tokens. Token 1 is the original
@@ -380,7 +380,7 @@ namespace MobileAgentPortal
                                                                                                             || tv1.ACTION_IND == DRABEVODatabase.PCOMP_Action.NHB.ToString())
 
                                                                                                             && (policy.BenefitInfoForInsured.Select(tv => tv.ProductId).Contains(tv1.COVERAGE_ID)
-                                                                                                            || policy.BenefitInfoForSpouse.Select(tv => tv.ProductId).Contains(tv1.COVERAGE_ID))).ToList ();
+                                                                                                            || policy.BenefitInfoForSpouse?.Select(tv => tv.ProductId).Contains(tv1.COVERAGE_ID) == true)).ToList ();
 
 		        foreach (var pcomp in pcomps) {
 					string[] is_A_R_P = pcomp.CONTROL_TYPE.Split (' ');
