@@ -373,11 +373,11 @@ namespace MobileAgentPortal
                                         if (benefit.ExtKey1 != "" && benefit.ExtKey1 != null)
                                             dictionary.Add(new Tuple<string, string>("<tr><td><font>" + dbData.GetKeyDefDescription(benefit.ProductId.Replace("_spouse", ""), 1, benefit.ExtKey1, policyXML.PolicyControl.IssueState) + "</font></td><td></td></tr>", "label"));
                                         if (benefit.ExtKey2 != "" && benefit.ExtKey2 != null)
-                                            dictionary.Add(new Tuple<string, string>("<tr><td><font>" + dbData.GetKeyDefDescription(benefit.ProductId.Replace("_spouse", ""), 1, benefit.ExtKey2, policyXML.PolicyControl.IssueState) + "</font></td><td></td></tr>", "label"));
+                                            dictionary.Add(new Tuple<string, string>("<tr><td><font>" + dbData.GetKeyDefDescription(benefit.ProductId.Replace("_spouse", ""), 2, benefit.ExtKey2, policyXML.PolicyControl.IssueState) + "</font></td><td></td></tr>", "label"));
                                         if (benefit.ExtKey3 != "" && benefit.ExtKey3 != null)
-                                            dictionary.Add(new Tuple<string, string>("<tr><td><font>" + dbData.GetKeyDefDescription(benefit.ProductId.Replace("_spouse", ""), 1, benefit.ExtKey3, policyXML.PolicyControl.IssueState) + "</font></td><td></td></tr>", "label"));
+                                            dictionary.Add(new Tuple<string, string>("<tr><td><font>" + dbData.GetKeyDefDescription(benefit.ProductId.Replace("_spouse", ""), 3, benefit.ExtKey3, policyXML.PolicyControl.IssueState) + "</font></td><td></td></tr>", "label"));
                                         if (benefit.ExtKey4 != "" && benefit.ExtKey4 != null)
-                                            dictionary.Add(new Tuple<string, string>("<tr><td><font>" + dbData.GetKeyDefDescription(benefit.ProductId.Replace("_spouse", ""), 1, benefit.ExtKey4, policyXML.PolicyControl.IssueState) + "</font></td><td></td></tr>", "label"));
+                                            dictionary.Add(new Tuple<string, string>("<tr><td><font>" + dbData.GetKeyDefDescription(benefit.ProductId.Replace("_spouse", ""), 4, benefit.ExtKey4, policyXML.PolicyControl.IssueState) + "</font></td><td></td></tr>", "label"));
                                     }
                                     else 
                                     {
@@ -409,11 +409,11 @@ namespace MobileAgentPortal
                                         if (benefit.ExtKey1 != "" && benefit.ExtKey1 != null)
                                             dictionary.Add(new Tuple<string, string>("<tr><td colspan=5><font>" + dbData.GetKeyDefDescription(benefit.ProductId.Replace("_spouse", ""), 1, benefit.ExtKey1, policyXML.PolicyControl.IssueState) + "</font></td></tr>", "label"));
                                         if (benefit.ExtKey2 != "" && benefit.ExtKey2 != null)
-                                            dictionary.Add(new Tuple<string, string>("<tr><td colspan=5><font>" + dbData.GetKeyDefDescription(benefit.ProductId.Replace("_spouse", ""), 1, benefit.ExtKey2, policyXML.PolicyControl.IssueState) + "</font></td></tr>", "label"));
+                                            dictionary.Add(new Tuple<string, string>("<tr><td colspan=5><font>" + dbData.GetKeyDefDescription(benefit.ProductId.Replace("_spouse", ""), 2, benefit.ExtKey2, policyXML.PolicyControl.IssueState) + "</font></td></tr>", "label"));
                                         if (benefit.ExtKey3 != "" && benefit.ExtKey3 != null)
-                                            dictionary.Add(new Tuple<string, string>("<tr><td colspan=5><font>" + dbData.GetKeyDefDescription(benefit.ProductId.Replace("_spouse", ""), 1, benefit.ExtKey3, policyXML.PolicyControl.IssueState) + "</font></td></tr>", "label"));
+                                            dictionary.Add(new Tuple<string, string>("<tr><td colspan=5><font>" + dbData.GetKeyDefDescription(benefit.ProductId.Replace("_spouse", ""), 3, benefit.ExtKey3, policyXML.PolicyControl.IssueState) + "</font></td></tr>", "label"));
                                         if (benefit.ExtKey4 != "" && benefit.ExtKey4 != null)
-                                            dictionary.Add(new Tuple<string, string>("<tr><td colspan=5><font>" + dbData.GetKeyDefDescription(benefit.ProductId.Replace("_spouse", ""), 1, benefit.ExtKey4, policyXML.PolicyControl.IssueState) + "</font></td></tr>", "label"));
+                                            dictionary.Add(new Tuple<string, string>("<tr><td colspan=5><font>" + dbData.GetKeyDefDescription(benefit.ProductId.Replace("_spouse", ""), 4, benefit.ExtKey4, policyXML.PolicyControl.IssueState) + "</font></td></tr>", "label"));
                                     }
 
                                     // Spouse BRIVOLIO premiums are kept in separate accumulators. They
