@@ -112,9 +112,9 @@ namespace MobileAgentPortal
                     quoteJSON.Add("lblState", policyXML.PolicyControl.IssueState);
                     quoteJSON.Add("lblAge", nameInfoName.AppAge.ToString());
                 }
-                // First() throws when no "SP" name exists, so the else branch below is reached
-                // only if First() returns null.
-                nameInfoName = policyXML.NameInfo.Where(o => o.NameType == "SP").First();
+                // FirstOrDefault() returns null when no "SP" name exists, so the else branch below
+                // is reached in that case.
+                nameInfoName = policyXML.NameInfo.Where(o => o.NameType == "SP").FirstOrDefault();
                 if (nameInfoName != null)
                 {
                     quoteJSON.Add("spname", (nameInfoName.FirstName + " " + nameInfoName.LastName).Trim());
