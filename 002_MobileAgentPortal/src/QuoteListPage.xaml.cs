@@ -178,7 +178,7 @@ namespace MobileAgentPortal
 				switch (type)
 				{
 					case "select":
-						if (((string)itm["INCREMENT_USE"]).Trim().ToLower() == "config")
+						if (((string)itm["INCREMENT_USE"])?.Trim().ToLower() == "config")
 						{
 							foreach (benefit_values bv in bvs)
 							{
@@ -497,7 +497,7 @@ namespace MobileAgentPortal
 								if (mgsAgtState.Where(p => p.product_code == elem).FirstOrDefault() == null)
 								{
 									//not in result list, if spouse is born in 1955 remove spouse fields.
-									if (DRABEVOApp.PolicyXML[0].NameInfo[1].BirthDate >= Convert.ToDateTime("01/01/1955") && DRABEVOApp.PolicyXML[0].NameInfo[1].BirthDate <= Convert.ToDateTime("12/31/1955"))
+									if (DRABEVOApp.PolicyXML[0].NameInfo[1].BirthDate >= new DateTime(1955, 1, 1) && DRABEVOApp.PolicyXML[0].NameInfo[1].BirthDate <= new DateTime(1955, 12, 31))
 									{
 										int index = cBenefits.FindIndex(b => b["id"].ToString().ToLower().Equals("spouse"));
 										if (index > -1)
@@ -507,14 +507,14 @@ namespace MobileAgentPortal
 								else
 								{
 									//it's in the list, but is spouse born in 1955 and MCII11
-									if (DRABEVOApp.PolicyXML[0].NameInfo[1].BirthDate >= Convert.ToDateTime("01/01/1955") && DRABEVOApp.PolicyXML[0].NameInfo[1].BirthDate <= Convert.ToDateTime("12/31/1955"))
+									if (DRABEVOApp.PolicyXML[0].NameInfo[1].BirthDate >= new DateTime(1955, 1, 1) && DRABEVOApp.PolicyXML[0].NameInfo[1].BirthDate <= new DateTime(1955, 12, 31))
 									{
 									    var macraC = DRABEVOApp.Database.GetConfigConstants("MACRA");
 
                                         if (macraC != null)
                                         {
                                             if (macraC.Where(a => a.const_name.ToUpper() == "EX_PROD").FirstOrDefault()
-                                                    .const_value.Contains(prod))
+                                                    ?.const_value.Contains(prod) == true)
                                             {
                                                 int index = cBenefits.FindIndex(b => b["id"].ToString().ToLower().Equals("spouse"));
                                                 if (index > -1)
@@ -560,8 +560,7 @@ namespace MobileAgentPortal
 			if (prodArry.Count > 0)
 			{
 				// With saved products the page loads by quote id. Otherwise the name info and the
-				// stored quote data are injected directly, and SQ.data there has not been
-				// decrypted.
+				// decrypted quote data are injected directly.
 				result = result.Replace("getParameterByName('id')", savedQuoteId.ToString());
 			}
 			else
@@ -576,7 +575,7 @@ namespace MobileAgentPortal
 					DRABEVOApp.PolicyXML[0].PolicyControl.IssueState,
 					result,
 					DRABEVOApp.PolicyXML[0]);
-				QuoteInfo = (SQ == null ? string.Empty : SQ.data);
+				QuoteInfo = (SQ == null ? string.Empty : requestData);
 				result = result.Replace("GetQuoteInfoData()", QuoteInfo);
 			}
 			var pbav = DRABEVOApp.Database.GetBenefitAddValues().ToArray();
