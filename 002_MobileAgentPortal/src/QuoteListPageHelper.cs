@@ -41,7 +41,7 @@ namespace MobileAgentPortal
                     PortalOutputPolicyNameInfoName applicantInformation = (policy.NameInfo.ToList().Where(o => o.NameType == "IN")).FirstOrDefault();
                     // Names and state are HTML-encoded because they are placed into markup shown
                     // in the page.
-                    string label = "Name: " + WebUtility.HtmlEncode(applicantInformation.FirstName.Trim()) + " " + WebUtility.HtmlEncode(applicantInformation.LastName.Trim()) + ", State:" + WebUtility.HtmlEncode(policy.PolicyControl.IssueState);
+                    string label = "Name: " + WebUtility.HtmlEncode(applicantInformation?.FirstName?.Trim() ?? "") + " " + WebUtility.HtmlEncode(applicantInformation?.LastName?.Trim() ?? "") + ", State:" + WebUtility.HtmlEncode(policy.PolicyControl.IssueState);
 
                     // ATCEAPP and QTCEAPP records get the consumer style and invitation records
                     // the invite style, so the list shows each source differently.
