@@ -370,6 +370,7 @@ namespace MobileAgentPortal
                     }
                     catch
                     {
+                        msg += "Spouse birth date is not a valid date" + Environment.NewLine;
                         isValid = false;
                     }
                 }

@@ -236,6 +236,7 @@ namespace MobileAgentPortal.Tests
             Assert.Contains("Spouse birth date and gender is required", refused(valid.Replace("\"spgender-b\":\"M\"", "\"x\":\"\""), false));
             Assert.Contains("Spouse birth date and gender is required", refused(valid.Replace(Born(38), ""), false));
             Assert.Contains("Spouse birth date cannot be in the future", refused(valid.Replace(Born(38), Date(DateTime.Today.AddDays(1))), false));
+            Assert.Contains("Spouse birth date is not a valid date", refused(valid.Replace(Born(38), "1980-02-30"), false));
         }
     }
 }
