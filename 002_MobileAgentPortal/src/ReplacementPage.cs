@@ -56,7 +56,7 @@ namespace MobileAgentPortal
 			// replacement form and the screen renders nothing.
 			if (repl.Length == 0)
 			{
-                policy.PortalOutputPolicyReplacementForm = new PortalOutputPolicyReplacementForm();
+                if (policy != null) policy.PortalOutputPolicyReplacementForm = new PortalOutputPolicyReplacementForm();
 				return string.Empty;
 			}
 
