@@ -195,7 +195,7 @@ namespace MobileAgentPortal
                                   {
                                       IPhoneCallTask t1 = CrossMessaging.Current.PhoneDialer;
                                       if (t1.CanMakePhoneCall)
-                                          t1.MakePhoneCall("+1-800-555-0142" + (char)10 + "(1-800-555-0143)");
+                                          t1.MakePhoneCall("+1-800-555-0142");
                                   }
                               }
                               else
