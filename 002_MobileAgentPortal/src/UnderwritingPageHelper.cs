@@ -264,7 +264,7 @@ namespace MobileAgentPortal
 
                             if (!((HealthQuest[j].control_type == CALENDAR) || (HealthQuest[j].control_type.StartsWith("textbox"))))
                                 break;
-                            if ((replicateForSpouse && HealthQuest[j].duplicate_spouse.Value) || (replicateForDependent && HealthQuest[j].duplicate_deps.Value))
+                            if ((replicateForSpouse && HealthQuest[j].duplicate_spouse == true) || (replicateForDependent && HealthQuest[j].duplicate_deps == true))
                                 selects.Add(HealthQuest[j]);
 
                         }
@@ -503,8 +503,9 @@ namespace MobileAgentPortal
             ClearHealthQuestions(policy);
 
             var questionsList = questions.ToList<IQuestions>();
-            JsonConvert.PopulateObject(JsonConvert.SerializeObject(questionsList), questions);
-            var questionsVisible = questions.Where(o => o.mapping_object != "" && o.mapping_object != null).ToList<HealthQuestion>();
+            var healthQuestions = new List<HealthQuestion>();
+            JsonConvert.PopulateObject(JsonConvert.SerializeObject(questionsList), healthQuestions);
+            var questionsVisible = healthQuestions.Where(o => o.mapping_object != "" && o.mapping_object != null).ToList<HealthQuestion>();
             PopulateUnderwritingQuestionsWithResponse(data, questionsVisible, currentScreen);
             PolicyXMLHelper.CreateAndAddToPolicyXML(questionsVisible.ToList<IQuestions>(), currentScreen, policyXML);
 
