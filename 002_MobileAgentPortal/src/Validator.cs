@@ -136,7 +136,7 @@ namespace MobileAgentPortal
             {
                 // Parenthesised groups are resolved to True/False first, so the flat evaluator
                 // never sees brackets.
-                condition = PreProcessParenthesis(condition, policyxml);                
+                condition = PreProcessParenthesis(condition, policyxml, policyIndex);
                 retVal = EvaluateCondition(condition, policyxml, policyIndex);
             }
             else
@@ -150,10 +150,10 @@ namespace MobileAgentPortal
 
         /// <summary>
         /// The lazy regex pairs each "(" with the nearest ")". In "((a)||b)" the first match is
-        /// "((a)", so nesting is not handled. Groups always evaluate against policy index 0,
-        /// whichever policy the caller chose.
+        /// "((a)", so nesting is not handled. Groups evaluate against the policy index the
+        /// caller chose.
         /// </summary>
-        private static string PreProcessParenthesis(string condition, object policyxml)
+        private static string PreProcessParenthesis(string condition, object policyxml, int policyIndex)
         {
             if (condition.IndexOf('(') == -1) return condition;
             MatchCollection mc = new Regex("\\(.*?\\)").Matches(condition);
@@ -161,7 +161,7 @@ namespace MobileAgentPortal
             for (int mnIndex = 0; mnIndex < mc.Count; ++mnIndex)
             {
                 string item = mc[mnIndex].Value;
-                string replaceItem = EvaluateCondition(item.Replace("(", "").Replace(")", ""),policyxml, 0) ? "True" : "False";
+                string replaceItem = EvaluateCondition(item.Replace("(", "").Replace(")", ""),policyxml, policyIndex) ? "True" : "False";
                 result = result.Replace(item, replaceItem);
             }
             // A negation directly before a group is folded here. "!(x==1)" becomes "!True" and
@@ -187,11 +187,11 @@ namespace MobileAgentPortal
                 {
                     String exp = conditions[i]; // eg.Policies[1].DistributionChannel=='AG'
                     // "/" is also a separator, so a path such as "A/B==1" walks A and then B.
-                    // Quotes stay in the right-hand side: 'AG' is compared with its quotes.
+                    // Quotes around the right-hand side are removed: 'AG' is compared as AG.
                     string[] lhsRhs = Regex.Split(exp.Trim(), @"/|==|!=|>=|>|<=|<"); // e.g. lhsRhs[0] = Policies[2].DistributionChannel; lhsRhs[1] = 'AG'
                     String op = Regex.Match(exp, @"==|!=|<=|>=|<|>").Value;
 
-                    string rhs = lhsRhs[lhsRhs.Length - 1].Trim();                   
+                    string rhs = lhsRhs[lhsRhs.Length - 1].Trim().Trim('\'');                   
                     object fixedRes = policyxml;  
                     bool operationResult = false;
 
@@ -299,6 +299,13 @@ namespace MobileAgentPortal
         /// </summary>
         public static object GetPropertyValue(object container, string propertyName, int policiesCount, object policyxml)
         {
+
+            int dotPos = propertyName.IndexOf('.');
+            if (dotPos > 0)
+            {
+                object head = GetPropertyValue(container, propertyName.Substring(0, dotPos), policiesCount, policyxml);
+                return head == null ? null : GetPropertyValue(head, propertyName.Substring(dotPos + 1), policiesCount, policyxml);
+            }
 
             // The cast throws unless policyxml is a PortalOutputPolicy.
             if ((((PortalOutputPolicy)policyxml).PolicySource == "web") || (((PortalOutputPolicy)policyxml).PolicySource == "DTCEAPP") || (((PortalOutputPolicy)policyxml).PolicySource == "ATCEAPP") || (((PortalOutputPolicy)policyxml).PolicySource == "QTCEAPP"))
@@ -450,7 +457,7 @@ namespace MobileAgentPortal
             {
                 daysOrMonth = containsPlus ? int.Parse(dateCondition.Split('+')[1]) : int.Parse(dateCondition.Split('-')[1]) * -1;
             }
-            string defaultDate = containsPlus ? dateCondition.Split('+')[0] : dateCondition.Split('-')[0];
+            string defaultDate = (containsPlus ? dateCondition.Split('+')[0] : dateCondition.Split('-')[0]).TrimStart('<', '>', '=', '!');
             DateTime date = DateTime.Today;
             if (defaultDate.Contains("ApplicationDate") || defaultDate == "Today")
             {
@@ -497,14 +504,14 @@ namespace MobileAgentPortal
             {
                 foreach (string condition in conditions)
                 {
-                    // Date operands look like "Date[id.prop]>Today+5". The first character after
-                    // "]" is used as the JavaScript comparison operator.
+                    // Date operands look like "Date[id.prop]>Today+5". The operator characters
+                    // after "]" are used as the JavaScript comparison operator.
                     if (condition.StartsWith("Date"))
                     {
                         string leftExpression = condition.Split("[".ToCharArray())[1].Split("]".ToCharArray())[0];
                         string rightExpression = condition.Split("]".ToCharArray())[1];
                         finalScript += string.Format("(document.getElementById('{0}') && new Date(document.getElementById('{0}').{1})).getTime(){2} new Date('{3}').getTime() || "
-                            , leftExpression.Split(".".ToCharArray())[0], leftExpression.Split(".".ToCharArray())[1], rightExpression.Substring(0, 1), GetClientSideDateCondition(rightExpression, HTMLSBrowsers));
+                            , leftExpression.Split(".".ToCharArray())[0], leftExpression.Split(".".ToCharArray())[1], Regex.Match(rightExpression, "^[<>=!]+").Value, GetClientSideDateCondition(rightExpression, HTMLSBrowsers));
 
                     }
                     else
