@@ -34,7 +34,7 @@ namespace MobileAgentPortal.Droid
         public void GetScreenDimension(ScreenDimension sd)
         {
             var metrics = Android.Content.Res.Resources.System.DisplayMetrics;
-            sd.Height = metrics.HeightPixels/2;
+            sd.Height = (int)(metrics.HeightPixels/metrics.Density);
             sd.Width = (int)(metrics.WidthPixels/metrics.Density);
         }
     }
