@@ -172,10 +172,7 @@ namespace MobileAgentPortal.Droid
         public string GetTouchID()
         {
             List<Account> accountList = null;
-                Device.BeginInvokeOnMainThread(async () =>
-                    {
-                        accountList = await SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP");
-                    });
+                accountList = Task.Run(() => SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP")).GetAwaiter().GetResult();
                 if (accountList != null && accountList.Count() > 0)
                 {
                     string retVal;
@@ -207,10 +204,7 @@ namespace MobileAgentPortal.Droid
         {
             AccountStore acctStore = AccountStore.Create();
             List<Account> accountList = null;
-                Device.BeginInvokeOnMainThread(async () =>
-                    {
-                        accountList = await SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP");
-                    });
+                accountList = Task.Run(() => SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP")).GetAwaiter().GetResult();
                 if (accountList != null && accountList.Count() > 0)
                 {
                     Account account = accountList.First();
@@ -228,10 +222,7 @@ namespace MobileAgentPortal.Droid
         {
             AccountStore acctStore = AccountStore.Create();
             List<Account> accountList = null;
-                Device.BeginInvokeOnMainThread(async () =>
-                    {
-                        accountList = await SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP");
-                    });
+                accountList = Task.Run(() => SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP")).GetAwaiter().GetResult();
                 if (accountList != null && accountList.Count() > 0)
                 {
                     Account account = accountList.First();
@@ -260,10 +251,7 @@ namespace MobileAgentPortal.Droid
         public bool LoginExists()
         {
             List<Account> accounts = null;
-            Device.BeginInvokeOnMainThread(async () =>
-                {
-                         accounts = await SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP");
-                });
+            accounts = Task.Run(() => SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP")).GetAwaiter().GetResult();
                 if (accounts != null && accounts.Count() > 0) return true;
             return false;
         }
@@ -380,10 +368,7 @@ namespace MobileAgentPortal.Droid
         {
             AccountStore acctStore = AccountStore.Create();
             List<Account> accountList = null;
-            Device.BeginInvokeOnMainThread(async () =>
-                {
-                    accountList = await SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP");
-                });
+            accountList = Task.Run(() => SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP")).GetAwaiter().GetResult();
             if (accountList != null && accountList.Count() > 0)
             {
                 foreach (Account item in accountList)
