@@ -171,7 +171,7 @@ namespace MobileAgentPortal
             }
 
 
-            string json = JsonConvert.SerializeObject(authorization_Question_Details, Newtonsoft.Json.Formatting.None);
+            string json = JsonConvert.SerializeObject(authorization_Question_Details, Newtonsoft.Json.Formatting.None, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml });
             string statesJson = JsonConvert.SerializeObject(DRABEVOApp.Database.GetStates().ToArray(), Newtonsoft.Json.Formatting.None);
 
             clientSideScript = clientSideScript.Replace("GetAuthorizationPgData()", json).Replace("GetStateData()", statesJson);

@@ -125,7 +125,7 @@ namespace MobileAgentPortal
                     }
                 }
             }
-            screenQuestions = JsonConvert.SerializeObject(questions, Formatting.None);
+            screenQuestions = JsonConvert.SerializeObject(questions, Formatting.None, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml });
             //take the current screen and get the html file string data
             var html = new Config().GetHtml(screen.html_file);
             // Placeholders are replaced as literal text, so the template must contain each marker

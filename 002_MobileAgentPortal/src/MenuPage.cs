@@ -97,7 +97,7 @@ namespace MobileAgentPortal
             QuoteListPage rows = new QuoteListPage();
             bool isOnline = await DRABEVOApp.RestService.isOnline();
             string html = new Config().GetHtml("quotelist")
-                .Replace("GetSavedPolicies()", JsonConvert.SerializeObject(rows.GetSavedPolicies(isOnline), Formatting.None));
+                .Replace("GetSavedPolicies()", JsonConvert.SerializeObject(rows.GetSavedPolicies(isOnline), Formatting.None).Replace("</", "<\\/"));
 
             DeviceSpecificScreenNavigation.NavigateTo(new RootPage(new QuoteListPage(html), "Review & Resume"), Navigation);
         }

@@ -157,7 +157,7 @@ namespace MobileAgentPortal
 			}
 
 
-			jsonString = JsonConvert.SerializeObject(repl);  
+			jsonString = JsonConvert.SerializeObject(repl, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml });  
 			// The HTML template's data and validation placeholders are replaced by exact text, and
 			// ScreenQuestions keeps the same filtered list the page was built from.
 			var currentHtml = new Config().GetHtml(screen.html_file).Replace("GetReplacementData()", jsonString).Replace("/*insert validation code here*/", validationCode);

@@ -58,7 +58,7 @@ namespace MobileAgentPortal
                 // the function placeholder.
                 List<HealthQuestion> underwritingQues = UnderwritingPageHelper.GenerateQuestions(nextScreen.prod_code, nextScreen.state, spousePresent, dependentPresent, nextScreen, out isValidJsString, DRABEVOApp.Database, DRABEVOApp.PolicyXML[0], out isValidJsString_SP);
 				UnderwritingPageHelper.PopulateResponse(underwritingQues.ToList<IQuestions>(), nextScreen, DRABEVOApp.PolicyXML[0]);
-                string jsonString = JsonConvert.SerializeObject(underwritingQues);
+                string jsonString = JsonConvert.SerializeObject(underwritingQues, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml });
                 portalContent.Replace("GetUnderwritingData()", jsonString);
                 portalContent.Replace("/*insert validation code here*/", isValidJsString);
                 portalContent.Replace("/*insert validation code here*/".Replace("validation", "function"), isValidJsString_SP);
