@@ -67,7 +67,6 @@ namespace MobileAgentPortal
                         o.isVisible = false;
                     }
                 }
-                //Fix for CO-10203
                 result_Query.RemoveAll(o => o.mapping_field.EndsWith("SignatureTextBox") && o.mapping_field.Contains("Agent"));
 
             }

@@ -245,7 +245,6 @@ namespace MobileAgentPortal
                             List<PCOMP_GWCMPAUX> childrecs = null;
                             string selectedchild = "";
 
-                            //PORP-9, 7/23 - Starts
                             var childcovids = childcovid.Split(new string[] { "||" }, StringSplitOptions.None);
                             // Split always returns at least one element, so the else branch never
                             // runs. Entries without "||" are treated as a single alternative.
@@ -255,13 +254,11 @@ namespace MobileAgentPortal
                                 {
                                     string covids = childcovids[i];
                                     decimal factor = decimal.One;
-                                    ///PORP-46 Starts
                                     if (covids.Contains("*"))
                                     {
                                         covids = childcovids[i].Split('*')[0];
                                         factor = Convert.ToDecimal(childcovids[i].Split('*')[1]);
                                     }
-                                    ///PORP-46 Ends
                                     var childrec = dbData.Get_PCOMP_By_COV_ID(product, state, age, covids);
                                     if (childrec.Count() > 0)
                                     {
@@ -271,17 +268,13 @@ namespace MobileAgentPortal
                                         {
                                             if (tmppolicy.BenefitInfoForInsured != null)
                                                 if (childrec[0].CONTROL_TYPE != "")
-                                                    ///PORP-46 started
                                                     tmpbenlist = tmppolicy.BenefitInfoForInsured.ToList().Where(pb => pb.ProductId.Contains(childrec[0].CONTROL_TYPE.Replace("Dynamic/", "")));
-                                                    ///PORP-46 Ends
                                         }
                                         else
                                         {
                                             if (tmppolicy.BenefitInfoForSpouse != null)
                                                 if (childrec[0].CONTROL_TYPE != "")
-                                                    ///PORP-46 Started
                                                     tmpbenlist = tmppolicy.BenefitInfoForSpouse.ToList().Where(pb => pb.ProductId.Contains(childrec[0].CONTROL_TYPE.Replace("Dynamic/", "")));
-                                                    ///PORP-46 Ends
                                         }
 
                                         if (tmpbenlist != null)
@@ -292,9 +285,7 @@ namespace MobileAgentPortal
                                                 {
                                                     selectedchild = covids;
 
-                                                    ///PORP-46 Starts
                                                     childes = Convert.ToInt64(Convert.ToDecimal(tmpbenlist.ToArray()[0].BenefitAmount * factor));
-                                                    ///PORP-46 Ends
                                                 }
                                             }
                                         }
@@ -309,7 +300,6 @@ namespace MobileAgentPortal
                             {
                                 childrecs = dbData.Get_PCOMP_By_Product_Data(childcovid, product, state);    //using this method because this does not rely on age and is far less restrictive
                             }
-                            //PORP-9, 7/23 - Ends
                            
 
                             if (childrecs == null || (childrecs != null && childrecs.Count() == 0))

@@ -468,10 +468,8 @@ namespace MobileAgentPortal
                 {
                     string product_code = selectedProducts.Where(f => f.category_id == cat_id).First().product_code;
 
-                    // Fix for: Bug 16023:MobileAgent Portal | Not showing the rates after the applicant 2 to be applied .
                     List<PortalOutputPoliciesPolicy> pols = policyXML.Policies.ToList();
                     PortalOutputPoliciesPolicy pol = PolicyXMLHelper.GetPolicyByProduct(product_code, policyXML);
-                    //Fix for:16317: Mobile Agent Portal || Not able to deselect a product.
                     pols.Remove(pol);
                     policyXML.Policies = pols.ToArray();
 
@@ -511,7 +509,6 @@ namespace MobileAgentPortal
                 policy.ModePremiumSP = null;
                 policy.Spouse = "False";
 
-                // Fix for:16663: Mobile Agent Portal || Not able to deselect a spouse.
                 policy.EighteenPlusSpouse = null;
                 policy.SmokerSpouse = null;
                 policy.UwClassSpouse = null;

@@ -51,7 +51,6 @@ namespace MobileAgentPortal
                 Dictionary<string, bool> conditionEvaluations = new Dictionary<string, bool>();
                 List<HealthQuestion> healthQuestions = dbData.GetHealthQuestions(productCode, state).ToList();
 
-                // FLL-434 , While iOS display Smart Signature control in the Health Interview section, and the Electronic Consent to Use Documents and E-signature box display individually. (Consent question should display the second page)
                 if (HTMLSBrowsers || policyXML.PolicySource == "UWP")
                 {
                     healthQuestions.RemoveAll(r => r.mapping_field != null && r.mapping_field.Contains("Signature") && !r.mapping_field.Contains("SignatureTextBox"));
@@ -83,7 +82,6 @@ namespace MobileAgentPortal
                             conditionEvaluations.Add(healthQuestions[index].hq_display_condition, Validator.ComputeCondition(healthQuestions[index].hq_display_condition, true, policyXML, productCode));
                         }
 
-                        // FLL-450 : While Editing from Actively at Work page, signature box is blank in health interview page.
                         if (healthQuestions[index].xml_control_type == "signature" && Queries.isSqliteContext)
                         {
                             healthQuestions[index].isVisible = false;
@@ -314,7 +312,6 @@ namespace MobileAgentPortal
                         }
                         for (int tmp = index + 1; tmp < HealthQuest.Count && ((HealthQuest[tmp].control_type == CALENDAR) || (HealthQuest[tmp].control_type.StartsWith("textbox")) || (HealthQuest[tmp].control_type == SELECT && HealthQuest[tmp].question_text == label)); tmp++)
                         {
-                            /*For NF-793: RadioButton unchecked when changing the member .when 3 people select or one people selected Button issue changed*/
                             if (HealthQuest[tmp].duplicate_spouse == true) { HealthQuest[tmp].mapping_name_type = replicateForSpouse ? MAPPINGS.SPOUSE : MAPPINGS.DEPENDENT; }
                             if (replicateForSpouse)
 
@@ -437,7 +434,7 @@ namespace MobileAgentPortal
 
                         if (!string.IsNullOrWhiteSpace(cell.hq_required_condition))
                         {
-                            sb.Append(Validator.GetClientSideScriptForRequiredValidation(cell.hq_required_condition, cell.xml_question_ID + "$" + cell.mapping_name_type, false)); //FLL-434
+                            sb.Append(Validator.GetClientSideScriptForRequiredValidation(cell.hq_required_condition, cell.xml_question_ID + "$" + cell.mapping_name_type, false));
                         }
                     }
                 }
