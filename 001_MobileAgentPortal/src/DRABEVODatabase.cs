@@ -66,12 +66,12 @@ namespace MobileAgentPortal
 		            if (p.PolicyControl.ModePremium == "Monthly")
 		            {
 		                // Check if agent code and issue state are CC-valid
-		                if (("0116EH|011ipad2|011BB123|011CC123|011MOD19|011MODJJ|011MODLL").ToString().ToLower().Split('|').ToList().Any(a => agt.ToLower().StartsWith(a))
+		                if ("0116EH|011ipad2|011BB123|011CC123|011MOD19|011MODJJ|011MODLL".ToLower().Split('|').ToList().Any(a => agt.ToLower().StartsWith(a))
 		                 && ("AL|AR|AZ|CT|DE|FL|GA|HI|IA|IL|KS|KY|LA|ME|MI|MS|MT|NC|ND|NE|NV|OH|OK|SC|SD|TN|TX|WA|WI|WV|WY").Split('|').ToList().Any(a => a.Equals(p.PolicyControl.IssueState)))
 		                {
 		                    return true;
 		                }
-		                else if (("25|").ToString().Split('|').ToList().Any(a => p.Policies[0].CategoryID.Equals(a)))
+		                else if ("25|".Split('|').ToList().Any(a => p.Policies[0].CategoryID.Equals(a)))
 		                {
 		                    return true;
 		                }

@@ -195,7 +195,7 @@ namespace MobileAgentPortal
                     clientSideScript = clientSideScript.Replace("GetFormNumber()", "");
             }
             clientSideScript = clientSideScript.Replace("//AGENTNAME//", DRABEVOApp.PolicyXML[0].PolicyControl.AgentName);
-            var ehealth = "0116EH|011ipad2|011BB123|011CC123|011MOD19|011MODJJ|011MODLL".ToString().ToLower().Split('|').ToList();
+            var ehealth = "0116EH|011ipad2|011BB123|011CC123|011MOD19|011MODJJ|011MODLL".ToLower().Split('|').ToList();
             // Comparison is case-insensitive because both the prefixes and the agent code are
             // lowercased.
             if (ehealth.Any(a => DRABEVOApp.Agent.ToLower().StartsWith(a)))

@@ -553,7 +553,7 @@ namespace MobileAgentPortal
 
             // Case-insensitive match on the start of the servicing agent code against each listed
             // prefix.
-            if ("0116EH|011ipad2|011BB123|011CC123|011MOD19|011MODJJ|011MODLL".ToString().ToLower().Split('|').Any(a => policyXML.PolicyControl.ServicingAgent.ToLower().StartsWith(a)))
+            if ("0116EH|011ipad2|011BB123|011CC123|011MOD19|011MODJJ|011MODLL".ToLower().Split('|').Any(a => policyXML.PolicyControl.ServicingAgent.ToLower().StartsWith(a)))
             {
                 htmlData = htmlData.Replace("//ShowEhealth()//", "ShowEhealth();");
             }

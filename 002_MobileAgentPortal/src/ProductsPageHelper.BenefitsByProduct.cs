@@ -23,17 +23,17 @@ namespace MobileAgentPortal
                 if (prodrecs.Count() == 1)
                 {
                     products prodrec = prodrecs.First();
-                    if (prodrec.category_id.ToString() != ("7").ToString() &&
-                        prodrec.category_id.ToString() != ("9").ToString() &&
-                        prodrec.category_id.ToString() != ("12").ToString() &&
-                        prodrec.category_id.ToString() != ("14").ToString() &&
-                        prodrec.category_id.ToString() != ("6").ToString() &&
-                        prodrec.category_id.ToString() != ("17").ToString() &&
-                        prodrec.category_id.ToString() != ("18").ToString() &&
-                        prodrec.category_id.ToString() != ("24").ToString() &&
-                        prodrec.category_id.ToString() != ("25").ToString() &&
-                        prodrec.category_id.ToString() != ("28").ToString() &&
-                        prodrec.category_id.ToString() != ("13").ToString()
+                    if (prodrec.category_id.ToString() != "7" &&
+                        prodrec.category_id.ToString() != "9" &&
+                        prodrec.category_id.ToString() != "12" &&
+                        prodrec.category_id.ToString() != "14" &&
+                        prodrec.category_id.ToString() != "6" &&
+                        prodrec.category_id.ToString() != "17" &&
+                        prodrec.category_id.ToString() != "18" &&
+                        prodrec.category_id.ToString() != "24" &&
+                        prodrec.category_id.ToString() != "25" &&
+                        prodrec.category_id.ToString() != "28" &&
+                        prodrec.category_id.ToString() != "13"
                         )
                     {
                         return false;
@@ -326,7 +326,7 @@ namespace MobileAgentPortal
                                         string tmpval = ben_add_values[0].benefit_code_to_set.Split('/').ToList().Where(p => p.StartsWith(benPCOMP.COVERAGE_ID.Trim() + ":")).FirstOrDefault();
                                         if (tmpval != null && tmpval.Length > 1)
                                         {
-                                            childes = (int)Convert.ToInt32(tmpval.Split(':')[1]);
+                                            childes = Convert.ToInt32(tmpval.Split(':')[1]);
                                         }
                                     }
 

@@ -428,7 +428,7 @@ namespace MobileAgentPortal
                 var listOfBenfits = benefitsList.ToArray();
                 string json = Newtonsoft.Json.JsonConvert.SerializeObject(listOfBenfits);
 
-                if (listOfBenfits.Any(b => ((object)b["id"]).ToString().ToLower().Equals("spouse")))
+                if (listOfBenfits.Any(b => b["id"].ToString().ToLower().Equals("spouse")))
                 {
 
                     // The age is read before the applicant checks, and the MACRA rules below run
@@ -475,14 +475,14 @@ namespace MobileAgentPortal
                                 // Each second-applicant id gets the "_spouse" suffix, which the
                                 // page and RemoveBenefitFromXml use to tell the two applicants
                                 // apart.
-                                spouseAdd["id"] = ((object)spouseAdd["id"])?.ToString() + "_spouse";
-                                spouseAdd["desc"] = "Second Apllicant - " + ((object)spouseAdd["desc"])?.ToString();
+                                spouseAdd["id"] = spouseAdd["id"]?.ToString() + "_spouse";
+                                spouseAdd["desc"] = "Second Apllicant - " + spouseAdd["desc"]?.ToString();
 
                             }
                         }
                     }
                     //MACRA Validation
-                    if (((object)param["product_code"]).ToString().StartsWith("MSG") || ((object)param["product_code"]).ToString().StartsWith("MSC"))
+                    if (param["product_code"].ToString().StartsWith("MSG") || param["product_code"].ToString().StartsWith("MSC"))
                     {
                         if (age > 0)
                         {
@@ -500,7 +500,7 @@ namespace MobileAgentPortal
                                 Medsup = dbData.GetMedSupProductsByStateAge(policyXML.PolicyControl.IssueState, policyXML.NameInfo[1].AppAge, false);
                             }
 
-                            var Medsup2 = Medsup.Where(p => p.product_code == ((object)param["product_code"]).ToString()).FirstOrDefault();
+                            var Medsup2 = Medsup.Where(p => p.product_code == param["product_code"].ToString()).FirstOrDefault();
 
                             if (Medsup2 == null)
                             {
@@ -510,7 +510,7 @@ namespace MobileAgentPortal
                                 if (policyXML.NameInfo[1].BirthDate >= new DateTime(1955, 1, 1) && policyXML.NameInfo[1].BirthDate <= new DateTime(1955, 12, 31))
                                 {
                                     errorMsg = "Due to MACRA guidelines, the second applicant does not qualify for the selected plan.  Please create a separate quote for the second applicant in which the appropriate plans will be displayed.";
-                                    int result = benefitsList.FindIndex(b => ((object)b["id"]).ToString().ToLower().Equals("spouse"));
+                                    int result = benefitsList.FindIndex(b => b["id"].ToString().ToLower().Equals("spouse"));
                                     // FindIndex returns -1 when no "spouse" entry exists, and
                                     // RemoveAt(-1) throws; the catch below then logs it and
                                     // returns the message already set.
@@ -533,7 +533,7 @@ namespace MobileAgentPortal
                                         if (configConst.Where(a => a.const_name.ToUpper() == "EX_PROD").FirstOrDefault().const_value.Contains(productCode))
                                         {
                                             errorMsg = "Due to MACRA guidelines, the second applicant does not qualify for the selected plan.  Please create a separate quote for the second applicant in which the appropriate plans will be displayed.";
-                                            int result = benefitsList.FindIndex(b => ((object)b["id"]).ToString().ToLower().Equals("spouse"));
+                                            int result = benefitsList.FindIndex(b => b["id"].ToString().ToLower().Equals("spouse"));
                                             benefitsList.RemoveAt(result);
                                             listOfBenfits = benefitsList.ToArray();
                                             json = Newtonsoft.Json.JsonConvert.SerializeObject(listOfBenfits);
@@ -556,9 +556,9 @@ namespace MobileAgentPortal
                 string medsupPlus = String.Empty;
                 string giCannedReasons = "[]";
 
-                if (((object)param["product_code"]).ToString().StartsWith("MSG") || ((object)param["product_code"]).ToString().StartsWith("MSC"))
+                if (param["product_code"].ToString().StartsWith("MSG") || param["product_code"].ToString().StartsWith("MSC"))
                 {
-                    medsupPlus = ";validZipCodeRange={" + GetValidZipCodesRange(((object)param["product_code"]).ToString(), policyXML, dbData) + "}";
+                    medsupPlus = ";validZipCodeRange={" + GetValidZipCodesRange(param["product_code"].ToString(), policyXML, dbData) + "}";
 
                     giCannedReasons = Newtonsoft.Json.JsonConvert.SerializeObject(dbData.getGIinfo(policyXML.PolicyControl.IssueState));
                     // JsonConvert writes "null" for a null result; it is replaced so the script
@@ -581,9 +581,9 @@ namespace MobileAgentPortal
                 {
                     if (entry.Key.Contains("select-cat"))
                     {
-                        if (((object)entry.Value).ToString() != "none")
+                        if (entry.Value.ToString() != "none")
                         {
-                            existingProducts.Add(((object)entry.Value).ToString());
+                            existingProducts.Add(entry.Value.ToString());
                         }
                     }
                 }
@@ -615,7 +615,7 @@ namespace MobileAgentPortal
                 }
 
                 //NAPP or MODAP
-                if (DRABEVOApp.ApplicationName == "BRIVOLIO" && ("VA|").ToString().Split('|').ToList().Any(a => a.Equals(policyXML.PolicyControl.IssueState)))
+                if (DRABEVOApp.ApplicationName == "BRIVOLIO" && "VA|".Split('|').ToList().Any(a => a.Equals(policyXML.PolicyControl.IssueState)))
                 {
                     string formNum = dbData.GetApplFormByStateProductCode(policyXML.PolicyControl.IssueState, (string)param["product_code"]);
                     ExecuteJS += string.Format(";SetApplFormNumber('{0}')", formNum);
@@ -628,11 +628,11 @@ namespace MobileAgentPortal
 
                 string ExecuteJS2 = "";
 
-                if (((object)param["product_code"]).ToString().StartsWith("MAP") || ((object)param["product_code"]).ToString().StartsWith("GAP"))
+                if (param["product_code"].ToString().StartsWith("MAP") || param["product_code"].ToString().StartsWith("GAP"))
                 {
                     // The agent code is compared case-insensitively by prefix against each listed
                     // entry.
-                    if (("0116EH|011ipad2|011BB123|011CC123|011MOD19|011MODJJ|011MODLL").ToString().ToLower().Split('|').ToList().Any(a => DRABEVOApp.Agent.ToLower().StartsWith(a)))
+                    if ("0116EH|011ipad2|011BB123|011CC123|011MOD19|011MODJJ|011MODLL".ToLower().Split('|').ToList().Any(a => DRABEVOApp.Agent.ToLower().StartsWith(a)))
                     {
 
                         string strSNF = "", strAmb = "", strCOH = "", strDBB = "";

@@ -481,7 +481,7 @@ namespace MobileAgentPortal
                     _object.Add("control_type", (JToken)dictionary[index].Item2);
                     jarray.Add(_object);
                 }
-                var input = JsonConvert.SerializeObject((object)jarray, Formatting.None);
+                var input = JsonConvert.SerializeObject(jarray, Formatting.None);
                 // The serialized rows replace the literal text "GetAppData()" in the template, so
                 // the template must contain that exact text.
                 page = new Config().GetHtml("PDFPrintPage");

@@ -300,7 +300,7 @@ namespace MobileAgentPortal
 			string quoteIssueState = (Quotejson == null? string.Empty : (string)Quotejson["lblState"]);
 			if (DRABEVOApp.ApplicationName == "BRIVOLIO")
 			{
-				if (((string)"VA|").ToString().Split('|').ToList().Any(a => a.Equals(DRABEVOApp.PolicyXML[0].PolicyControl.IssueState)))
+				if ("VA|".Split('|').ToList().Any(a => a.Equals(DRABEVOApp.PolicyXML[0].PolicyControl.IssueState)))
 				{
 					string formNumberBRIVOLIODisplay = DRABEVOApp.Database.GetApplFormByStateProductCode(DRABEVOApp.PolicyXML[0].PolicyControl.IssueState, DRABEVOApp.PolicyXML[0].Policies[0].ProductCode);
 					Xamarin.Forms.Application.Current.Properties["FormNumber"] = formNumberBRIVOLIODisplay;

@@ -62,7 +62,7 @@ namespace MobileAgentPortal
             }
 
             // Agent codes are matched case-insensitively by prefix, so "011MOD19X" also matches.
-            List<string> agents = "0116EH|011ipad2|011BB123|011CC123|011MOD19|011MODJJ|011MODLL".ToString().ToLower().Split('|').ToList();
+            List<string> agents = "0116EH|011ipad2|011BB123|011CC123|011MOD19|011MODJJ|011MODLL".ToLower().Split('|').ToList();
             if (agents.Any(a => DRABEVOApp.Agent.ToLower().StartsWith(a)))
             {
                 html = html.Replace("//ShowEhealth()//", "ShowEhealth();");
