@@ -993,10 +993,10 @@ namespace MobileAgentPortal
             }
             else
             {
-                // GetAreaIDs must return ids in ascending order for this search, and a negative
-                // result is read as the complement of the insertion point. With areas 10, 20, 30:
-                // zip 20 gives 20, zip 15 gives 30 (the entry after the next larger one), zip 5
-                // gives 20, and zip 25 or 35 gives INVALID_AREA_ID.
+                // GetAreaIDs returns ids in descending order, and a negative result is read as the
+                // complement of the insertion point. With areas 30, 20, 10: zip 20 gives 20, zip 15
+                // gives 10 and zip 25 gives 20 (the next smaller one), and zip 5 or 35 gives
+                // INVALID_AREA_ID.
                 index = Helpers.BinarySearch(iListZipCodes, zipCode);
 
                 if (index >= 0)

@@ -92,8 +92,7 @@ namespace MobileAgentPortal
                 /*Removing ProductCode From prodid*/
                 if (prodidTemp.Contains("_" + policy.ProductCode))
                 {
-                    // Takes the part after the first '_', so "AB_CD" gives "AB" only when the
-                    // product code is not first; "PC_AB" with code "PC" gives "AB".
+                    // Takes the part after the first '_', so "AB_PC" with code "PC" gives "PC".
                     prodidTemp = prodidTemp.Split('_')[1];
                 }
 
