@@ -362,7 +362,6 @@ namespace MobileAgentPortal
 			result = result.Replace("GetSaveQuoteData()", "[" + requestData + "]");
 			string savedFlds = "";
 			string spFlds = "";
-			string FirstSPFlds = "";
 			List<string> prodArry = new List<string>();
 
 			foreach (products prd in DRABEVOApp.SelectedProducts)

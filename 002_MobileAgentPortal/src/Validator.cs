@@ -46,7 +46,6 @@ namespace MobileAgentPortal
         {
             PortalOutputPolicy policyInfo = policyxml as PortalOutputPolicy;
             bool value = false;
-            bool continueCompute = false;
             bool result = defaultTo;
             if (policyInfo.Policies != null)
             {
