@@ -15,6 +15,14 @@ namespace MobileAgentPortal.Droid
         {
         }
 
+        /// <summary>
+        /// The saved sign-ins, read before the caller goes on.
+        /// </summary>
+        private static List<Account> FindSavedAccounts()
+        {
+            return Task.Run(() => SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP")).GetAwaiter().GetResult();
+        }
+
         public string SaveLogin(string userName, string password, string key, string touchID, string aduser, string DisplayName = "")
         {
             string retVal = string.Empty;
@@ -172,7 +180,7 @@ namespace MobileAgentPortal.Droid
         public string GetTouchID()
         {
             List<Account> accountList = null;
-                accountList = Task.Run(() => SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP")).GetAwaiter().GetResult();
+                accountList = FindSavedAccounts();
                 if (accountList != null && accountList.Count() > 0)
                 {
                     string retVal;
@@ -204,7 +212,7 @@ namespace MobileAgentPortal.Droid
         {
             AccountStore acctStore = AccountStore.Create();
             List<Account> accountList = null;
-                accountList = Task.Run(() => SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP")).GetAwaiter().GetResult();
+                accountList = FindSavedAccounts();
                 if (accountList != null && accountList.Count() > 0)
                 {
                     Account account = accountList.First();
@@ -222,7 +230,7 @@ namespace MobileAgentPortal.Droid
         {
             AccountStore acctStore = AccountStore.Create();
             List<Account> accountList = null;
-                accountList = Task.Run(() => SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP")).GetAwaiter().GetResult();
+                accountList = FindSavedAccounts();
                 if (accountList != null && accountList.Count() > 0)
                 {
                     Account account = accountList.First();
@@ -251,7 +259,7 @@ namespace MobileAgentPortal.Droid
         public bool LoginExists()
         {
             List<Account> accounts = null;
-            accounts = Task.Run(() => SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP")).GetAwaiter().GetResult();
+            accounts = FindSavedAccounts();
                 if (accounts != null && accounts.Count() > 0) return true;
             return false;
         }
@@ -368,7 +376,7 @@ namespace MobileAgentPortal.Droid
         {
             AccountStore acctStore = AccountStore.Create();
             List<Account> accountList = null;
-            accountList = Task.Run(() => SecureStorageAccountStore.FindAccountsForServiceAsync("MobileAP")).GetAwaiter().GetResult();
+            accountList = FindSavedAccounts();
             if (accountList != null && accountList.Count() > 0)
             {
                 foreach (Account item in accountList)
