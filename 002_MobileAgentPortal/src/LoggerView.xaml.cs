@@ -57,8 +57,9 @@ namespace MobileAgentPortal
             {
                 FTPItem fItem = new FTPItem();
                 fItem.URL = "ftp://203.0.113.10/";
-                fItem.UserName = "logupload";
-                fItem.Password = "<FTP_PASSWORD>";
+                // The upload account is a setting of the device, not part of the app.
+                fItem.UserName = Environment.GetEnvironmentVariable("LOG_FTP_USER");
+                fItem.Password = Environment.GetEnvironmentVariable("LOG_FTP_PASSWORD");
 
                 // The upload call is not awaited, so the completion alert shows once this call
                 // returns, and only exceptions thrown synchronously reach the catch below.
