@@ -27,7 +27,7 @@ namespace MobileAgentPortal
                 {
                     PortalOutputPolicy policy = new PortalOutputPolicy();
                     // Each record is decrypted with the agent's key; a wrong key or corrupt data
-                    // throws and the whole list comes back empty from the catch.
+                    // throws to the caller.
                     JsonConvert.PopulateObject(Crypto.Decrypt(sp.data, key), policy);                    
 
                     // Records without policies are marked and removed after the loop, since the
@@ -147,11 +147,10 @@ namespace MobileAgentPortal
                 
                 return saved_policies;
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                // Any failure yields an empty list, so the caller cannot tell an error from having
-                // no saved quotes.
-                return new List<savedPolicies>();
+                // A failure goes to the caller, so it is not taken for having no saved quotes.
+                throw;
             }
             
         }
