@@ -542,7 +542,7 @@ namespace MobileAgentPortal
                 }
             }
 
-            pageQuestionData = JsonConvert.SerializeObject(checkedQuestions);
+            pageQuestionData = JsonConvert.SerializeObject(checkedQuestions, new JsonSerializerSettings { StringEscapeHandling = StringEscapeHandling.EscapeHtml });
 
             ScreenQuestions = checkedQuestions;
 
