@@ -129,16 +129,16 @@ namespace MobileAgentPortal
                                 dependentQuestionIds.Add(number);
                             }
 
-                            // Ids are replaced from largest to smallest. For dependent 3, the
-                            // condition "41" becomes "44". A later, shorter id is still replaced
-                            // anywhere its digits occur in the text, including inside ids that
-                            // were already shifted.
+                            // Ids are replaced from largest to smallest, each only where it stands
+                            // as a whole number. For dependent 3, the condition "41" becomes "44";
+                            // a shifted id is larger than every id still to come, so none is
+                            // shifted twice.
                             dependentQuestionIds = dependentQuestionIds.OrderByDescending(a => a).ToList();
 
                             foreach (int id in dependentQuestionIds)
                             {
                                 _newPageQuestion.question_condition_required =
-                                    _newPageQuestion.question_condition_required.Replace(id.ToString(),
+                                    Regex.Replace(_newPageQuestion.question_condition_required, @"(?<!\d)" + id + @"(?!\d)",
                                         (id + dependentIndex).ToString());
                             }
 
@@ -393,16 +393,16 @@ namespace MobileAgentPortal
                                 dependentQuestionIds.Add(number);
                             }
 
-                            // Ids are replaced from largest to smallest. For dependent 3, the
-                            // condition "41" becomes "44". A later, shorter id is still replaced
-                            // anywhere its digits occur in the text, including inside ids that
-                            // were already shifted.
+                            // Ids are replaced from largest to smallest, each only where it stands
+                            // as a whole number. For dependent 3, the condition "41" becomes "44";
+                            // a shifted id is larger than every id still to come, so none is
+                            // shifted twice.
                             dependentQuestionIds = dependentQuestionIds.OrderByDescending(a => a).ToList();
 
                             foreach (int id in dependentQuestionIds)
                             {
                                 _newPageQuestion.question_condition_required =
-                                    _newPageQuestion.question_condition_required.Replace(id.ToString(),
+                                    Regex.Replace(_newPageQuestion.question_condition_required, @"(?<!\d)" + id + @"(?!\d)",
                                         (id + dependentIndex).ToString());
                             }
 

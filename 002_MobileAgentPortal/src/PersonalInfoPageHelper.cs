@@ -96,17 +96,14 @@ namespace MobileAgentPortal
                                 var id = int.Parse(ids.Current.ToString());
                                 foundIds.Add(id);
                             }
-                            // Sorting in descending order puts longer numbers ahead of their own
-                            // prefixes. That keeps the plain string Replace in the loop below from
-                            // splitting an id apart.
+                            // Sorting in descending order puts each shifted id above every id still
+                            // to come, so the loop below never shifts an id twice.
                             foundIds = foundIds.OrderByDescending(a=> a).ToList();
                             foreach(var id in foundIds) {
-                                // Ids are replaced largest first so a short id never rewrites part
-                                // of a longer one. For example, with ids 12 and 123 and i = 9, the
-                                // 123 is turned into 132 before the 12 is handled. The 12 is then
-                                // replaced across the whole string, so it can still hit digits
-                                // inside an id that was already changed.
-                                dep.question_condition_required = dep.question_condition_required.Replace(id.ToString(), (id + i).ToString());
+                                // Each id is replaced only where it stands as a whole number. For
+                                // example, with ids 12 and 123 and i = 9, the 123 becomes 132 and
+                                // the 12 becomes 21.
+                                dep.question_condition_required = System.Text.RegularExpressions.Regex.Replace(dep.question_condition_required, @"(?<!\d)" + id + @"(?!\d)", (id + i).ToString());
                             }
                             productQuestions.Insert(depInsertPosition++,dep);
                         }
@@ -211,7 +208,7 @@ namespace MobileAgentPortal
                                 // Ids inside the required condition are rewritten with the same
                                 // id*10 + i rule, so the condition refers to questions in the same
                                 // copy.
-                                prim.question_condition_required = prim.question_condition_required.Replace(id.ToString(), (id * 10 + i).ToString());
+                                prim.question_condition_required = System.Text.RegularExpressions.Regex.Replace(prim.question_condition_required, @"(?<!\d)" + id + @"(?!\d)", (id * 10 + i).ToString());
                             }
                             productQuestions.Insert(primInsertPosition++,prim);
                         }
@@ -309,7 +306,7 @@ namespace MobileAgentPortal
                             }
                             foundIds = foundIds.OrderByDescending(a=> a).ToList();
                             foreach(var id in foundIds) {
-                                cont.question_condition_required = cont.question_condition_required.Replace(id.ToString(), (id * 100 + i).ToString());
+                                cont.question_condition_required = System.Text.RegularExpressions.Regex.Replace(cont.question_condition_required, @"(?<!\d)" + id + @"(?!\d)", (id * 100 + i).ToString());
                             }
                             productQuestions.Insert(contInsertPosition++,cont);
                         }
@@ -404,7 +401,7 @@ namespace MobileAgentPortal
                                     // DEPENDENT_SECTION_BASE is 1000, so this uses the same
                                     // id*1000 + i rule as the copy ids above. If the constant
                                     // changes, the conditions and the ids no longer match.
-                                    spprim.question_condition_required = spprim.question_condition_required.Replace(id.ToString(), (id * DEPENDENT_SECTION_BASE + i).ToString());
+                                    spprim.question_condition_required = System.Text.RegularExpressions.Regex.Replace(spprim.question_condition_required, @"(?<!\d)" + id + @"(?!\d)", (id * DEPENDENT_SECTION_BASE + i).ToString());
                                 }
                                 productQuestions.Insert(spprimInsertPosition++,spprim);
                             }
@@ -494,7 +491,7 @@ namespace MobileAgentPortal
                                 }
                                 foundIds = foundIds.OrderByDescending(a=> a).ToList();
                                 foreach(var id in foundIds) {
-                                    spcont.question_condition_required = spcont.question_condition_required.Replace(id.ToString(), (id * 10000 + i).ToString());
+                                    spcont.question_condition_required = System.Text.RegularExpressions.Regex.Replace(spcont.question_condition_required, @"(?<!\d)" + id + @"(?!\d)", (id * 10000 + i).ToString());
                                 }
                                 productQuestions.Insert(spcontInsertPosition++,spcont);
                             }
@@ -748,7 +745,7 @@ namespace MobileAgentPortal
                             }
                             foundIds = foundIds.OrderByDescending(a=> a).ToList();
                             foreach(var id in foundIds) {
-                                dep.question_condition_required = dep.question_condition_required.Replace(id.ToString(), (id + i).ToString());
+                                dep.question_condition_required = System.Text.RegularExpressions.Regex.Replace(dep.question_condition_required, @"(?<!\d)" + id + @"(?!\d)", (id + i).ToString());
                             }
 
                             productQuestions.Insert(depInsertPosition++,dep);
@@ -841,7 +838,7 @@ namespace MobileAgentPortal
                             }
                             foundIds = foundIds.OrderByDescending(a=> a).ToList();
                             foreach(var id in foundIds) {
-                                prim.question_condition_required = prim.question_condition_required.Replace(id.ToString(), (id * 10 + i).ToString());
+                                prim.question_condition_required = System.Text.RegularExpressions.Regex.Replace(prim.question_condition_required, @"(?<!\d)" + id + @"(?!\d)", (id * 10 + i).ToString());
                             }
                             productQuestions.Insert(primInsertPosition++,prim);
                         }
@@ -932,7 +929,7 @@ namespace MobileAgentPortal
                             }
                             foundIds = foundIds.OrderByDescending(a=> a).ToList();
                             foreach(var id in foundIds) {
-                                cont.question_condition_required = cont.question_condition_required.Replace(id.ToString(), (id * 100 + i).ToString());
+                                cont.question_condition_required = System.Text.RegularExpressions.Regex.Replace(cont.question_condition_required, @"(?<!\d)" + id + @"(?!\d)", (id * 100 + i).ToString());
                             }
                             productQuestions.Insert(contInsertPosition++,cont);
                         }
@@ -1024,7 +1021,7 @@ namespace MobileAgentPortal
                                 }
                                 foundIds = foundIds.OrderByDescending(a=> a).ToList();
                                 foreach(var id in foundIds) {
-                                    spprim.question_condition_required = spprim.question_condition_required.Replace(id.ToString(), (id * DEPENDENT_SECTION_BASE + i).ToString());
+                                    spprim.question_condition_required = System.Text.RegularExpressions.Regex.Replace(spprim.question_condition_required, @"(?<!\d)" + id + @"(?!\d)", (id * DEPENDENT_SECTION_BASE + i).ToString());
                                 }
                                 productQuestions.Insert(spprimInsertPosition++,spprim);
                             }
@@ -1116,7 +1113,7 @@ namespace MobileAgentPortal
                                 }
                                 foundIds = foundIds.OrderByDescending(a=> a).ToList();
                                 foreach(var id in foundIds) {
-                                    spcont.question_condition_required = spcont.question_condition_required.Replace(id.ToString(), (id * 10000 + i).ToString());
+                                    spcont.question_condition_required = System.Text.RegularExpressions.Regex.Replace(spcont.question_condition_required, @"(?<!\d)" + id + @"(?!\d)", (id * 10000 + i).ToString());
                                 }
                                 productQuestions.Insert(spcontInsertPosition++,spcont);
                             }
